@@ -1,7 +1,4 @@
-using Microsoft.Practices.Unity;
 using Symenex.Helpers;
-using Symenex.IQ.Common;
-using Symenex.IQ.Interface;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -134,6 +131,14 @@ namespace Symenex.IQ.Build
         /// Position and Word stay null, so PreviousCharacter returns null and NextCharacter returns
         /// only a value that has been assigned.
         /// </summary>
+        /// <summary>
+        /// A plain character with no word and no formatting.
+        /// </summary>
+        public CharacterIQ(char character)
+            : this(character, string.Empty, string.Empty, string.Empty, string.Empty, eFontEffect.None, eFontStyle.Regular, eFontUnderlineStyle.None, eTrackChanges.None, eFieldCode.None)
+        {
+        }
+
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         public CharacterIQ(char character,
                            string stringSymbolCodeHex,

@@ -1,7 +1,4 @@
-using Symenex.IQ.Common;
-using Microsoft.Practices.Unity;
 using Symenex.Helpers;
-using Symenex.IQ.Interface;
 using Symenex.Logging;
 using System;
 using System.Collections;

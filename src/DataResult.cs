@@ -1,4 +1,3 @@
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -248,11 +247,11 @@ namespace Symenex.IQ.Build
                             break;
                         }
                     }
-                    this._dispatcher.Invoke(new Function_Void_2P<int, GroupWordsIQ>(ResultsWatchInsert), intInsertIndex, groupWordsIQ);
+                    this._dispatcher.Invoke(new Function_Void_2P_int_GroupWordsIQ(ResultsWatchInsert), intInsertIndex, groupWordsIQ);
                 }
                 else
                 {
-                    this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchAdd), groupWordsIQ);
+                    this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchAdd), groupWordsIQ);
                 }
 
                 // Subscribed only for newly stored groups. A duplicate reuses the stored instance,
@@ -280,7 +279,7 @@ namespace Symenex.IQ.Build
             groupWordsIQ.StateChanged -= new IQ_ActionRequest(groupWordsIQ_StateChanged);
             groupWordsIQ.StateChangedDelete -= new IQ_ActionRequest(groupWordsIQ_StateChangedDelete);
 
-            this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), groupWordsIQ);
+            this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), groupWordsIQ);
 
             this._dictionaryResults.Remove(groupWordsIQ);
 
@@ -305,7 +304,7 @@ namespace Symenex.IQ.Build
         {
             groupWordsIQ.StateChanged -= new IQ_ActionRequest(groupWordsIQ_StateChanged);
             groupWordsIQ.StateChangedDelete -= new IQ_ActionRequest(groupWordsIQ_StateChangedDelete);
-            this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), groupWordsIQ);
+            this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), groupWordsIQ);
             this._dictionaryResults.Remove(groupWordsIQ);
         }
         /// <summary>
@@ -330,7 +329,7 @@ namespace Symenex.IQ.Build
 
                     if (this._dispatcher != null)
                     {
-                        this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), targetGroupWordsIQ);
+                        this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), targetGroupWordsIQ);
                     }
 
                     this._dictionaryResults.Remove(targetGroupWordsIQ);
@@ -366,7 +365,7 @@ namespace Symenex.IQ.Build
 
                     if (this._dispatcher != null)
                     {
-                    this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), oldTargetGroupWordsIQ);
+                    this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), oldTargetGroupWordsIQ);
                     }
 
                     this._dictionaryResults.Remove(oldTargetGroupWordsIQ);
@@ -392,7 +391,7 @@ namespace Symenex.IQ.Build
 
                 if (this._dispatcher != null)
                 {
-                    this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), grt);
+                    this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), grt);
                 }
 
                 this._dictionaryResults.Remove(grt);
@@ -414,7 +413,7 @@ namespace Symenex.IQ.Build
 
             if (dispatcher != null)
             {
-                dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), groupWordsIQ);
+                dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), groupWordsIQ);
             }
 
             this._dictionaryResults.Remove(groupWordsIQ);
@@ -435,7 +434,7 @@ namespace Symenex.IQ.Build
 
             if (this._dispatcher != null)
             {
-                this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), grt);
+                this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), grt);
             }
 
             this._dictionaryResults.Remove(grt);
@@ -468,7 +467,7 @@ namespace Symenex.IQ.Build
                             groupWordsIQ.StateChangedDelete -= new IQ_ActionRequest(groupWordsIQ_StateChangedDelete);
                             if (this._dispatcher != null)
                             {
-                                this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), groupWordsIQ);
+                                this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), groupWordsIQ);
                             }
                         }
                         catch (Exception)
@@ -533,14 +532,14 @@ namespace Symenex.IQ.Build
         /// </summary>
         private class MenuCommand : ICommand, IDisposable
         {
-            private Function_Bool_1P<GroupWordsIQ> _methodToCheckExecute;
-            private Function_Bool_1P<GroupWordsIQ> _methodToCall;
+            private Function_Bool_1P_GroupWordsIQ _methodToCheckExecute;
+            private Function_Bool_1P_GroupWordsIQ _methodToCall;
             public MenuCommand()
             { }
             public MenuCommand(object methodToCall, object methodToCheckExecute)
             {
-                this._methodToCall = (Function_Bool_1P<GroupWordsIQ>)methodToCall;
-                this._methodToCheckExecute = (Function_Bool_1P<GroupWordsIQ>)methodToCheckExecute;
+                this._methodToCall = (Function_Bool_1P_GroupWordsIQ)methodToCall;
+                this._methodToCheckExecute = (Function_Bool_1P_GroupWordsIQ)methodToCheckExecute;
             }
             public bool CanExecute(object parameter)
             {
@@ -603,7 +602,7 @@ namespace Symenex.IQ.Build
                     && _dataDelegates[intLevel + 100].ContainsKey("ShowMenuDropDown") && _dataDelegates[intLevel + 100]["ShowMenuDropDown"] != null
                         && _dataDelegates[intLevel + 100]["ShowMenuDropDown"].Length > 0)
                 {
-                    boolReturn = ((Function_Bool_1P<GroupWordsIQ>)_dataDelegates[intLevel + 100]["ShowMenuDropDown"][0])(groupWordsIQ);
+                    boolReturn = ((Function_Bool_1P_GroupWordsIQ)_dataDelegates[intLevel + 100]["ShowMenuDropDown"][0])(groupWordsIQ);
                 }
                 else
                 {
@@ -642,7 +641,7 @@ namespace Symenex.IQ.Build
         }
         /// <summary>
         /// Commands handed out for a previous level are disposed first and stop working. Elements 0
-        /// and 1 of each entry must be Function_Bool_1P&lt;GroupWordsIQ&gt; or null, or the cast
+        /// and 1 of each entry must be Function_Bool_1P_GroupWordsIQ or null, or the cast
         /// throws.
         /// </summary>
         public ICommand[] MenuOptionCommands(int intLevel)
@@ -763,7 +762,7 @@ namespace Symenex.IQ.Build
                     }
                     else
                     {
-                        this._dispatcher.Invoke(new Function_Void_1P<GroupWordsIQ>(ResultsWatchRemove), groupWordsIQ);
+                        this._dispatcher.Invoke(new Function_Void_1P_GroupWordsIQ(ResultsWatchRemove), groupWordsIQ);
                     }
                     this.Results.Remove(groupWordsIQ);
 

@@ -41,9 +41,9 @@ namespace Symenex.IQ.Build
 
         private bool _italic = false;
         
-        private eDescriptionType _descriptionType = eDescriptionType.None;
+        private eDescriptionType _descriptionType = eDescriptionType.Unknown;
 
-        private eDescriptionSubType _descriptionSubType = eDescriptionSubType.None;
+        private eDescriptionSubType _descriptionSubType = eDescriptionSubType.Unknown;
 
         private bool _hidden = false;
 
@@ -877,11 +877,11 @@ namespace Symenex.IQ.Build
                     // paragraph, and never for the definition's own entry.
                     if (groupWordIQInstance != groupWordIQDefinition && groupWordIQInstance.Words.Count > 0 && groupWordIQInstance.Words[0].Sentence != null && groupWordIQInstance.Words[0].Sentence.Paragraph != null)
                     {
-                        Paragraph _refParagraph = groupWordIQInstance.Words[0].Sentence.Paragraph;
+                        ParagraphIQ _refParagraph = groupWordIQInstance.Words[0].Sentence.Paragraph;
                         
                         // Each usage's paragraph is sent as its own request, identified by the
                         // paragraph position Id.
-                        using (IQEventArgs args = new IQEventArgs("", eDocumentObject.Word, eDocumentOperation.ParagraphsReprocessingBusinessLogic, null, new List<string>() { groupWordIQInstance.FirstWord.Sentence.Paragraph.Position.Id }, null))
+                        using (IQEventArgs args = new IQEventArgs("", eDocumentObject.Word, eDocumentOperation.ForceParagraphsReprocessingBusinessLogic, null, new List<string>() { groupWordIQInstance.FirstWord.Sentence.Paragraph.Position.Id }, null))
                         {
                             groupWordIQInstance.FirstWord.Sentence.Paragraph.Document.InformationRequest(args);
                         }
@@ -917,7 +917,7 @@ namespace Symenex.IQ.Build
                     if (groupWordIQInstance != groupWordIQDefinition && groupWordIQInstance.Words.Count > 0 && groupWordIQInstance.Words[0].Sentence != null && groupWordIQInstance.Words[0].Sentence.Paragraph != null)
                     {
                         
-                        using (IQEventArgs args = new IQEventArgs("", eDocumentObject.Word, eDocumentOperation.ParagraphsReprocessingBusinessLogic, null, new List<string>() { groupWordIQInstance.FirstWord.Sentence.Paragraph.Position.Id }, null))
+                        using (IQEventArgs args = new IQEventArgs("", eDocumentObject.Word, eDocumentOperation.ForceParagraphsReprocessingBusinessLogic, null, new List<string>() { groupWordIQInstance.FirstWord.Sentence.Paragraph.Position.Id }, null))
                         {
                             groupWordIQInstance.FirstWord.Sentence.Paragraph.Document.InformationRequest(args);
                         }

@@ -34,6 +34,11 @@ namespace Symenex.IQ.Build
         public static char TAB = '\t';          // "\t"
 
         public static char COMA = ',';
+        public static char CharPeriod = '.';
+        public static char CharColon = ':';
+        public static char CharExclamation = '!';
+        public static char CharQuestion = '?';
+        public static char CharSemiColon = ';';
 
         public static char EURO = Convert.ToChar(8364);
         public static char CENT = Convert.ToChar(162);
@@ -618,7 +623,7 @@ namespace Symenex.IQ.Build
                             }
 
                             //Numbering Pattern - Listnum
-                            Dictionary<ListnumData, string> dictionaryListnumData = textIQ.ListnumData;
+                            Dictionary<int, NumberingElement> dictionaryListnumData = textIQ.ListnumData;
                             if (dictionaryListnumData != null)
                             {
                                 this.NumberingEngine.AddListNums(paragraphCurrent, dictionaryListnumData);
@@ -727,7 +732,7 @@ namespace Symenex.IQ.Build
                         if (paragraphCurrent != null &&
                             intCharIndex == 0 &&
                             intParagraphIndexStart == intParagraphIndexEnd &&
-                            paragraphCurrent.Position.StoryType != StoryType.SWNotesFootnoteOrEndnote &&
+                            paragraphCurrent.Position.StoryType != StoryType.Footnote &&
                             character != FOOTNOTE)
                         {
                             this.InsertCharacter(
@@ -1814,7 +1819,7 @@ namespace Symenex.IQ.Build
                 }
 
                 //word placement in paragraph - requires modification for 2 and last 2
-                if (wordSentencePosition != eWordSentencePosition.Any)
+                if (wordSentencePosition != eWordSentencePosition.Irrelevant)
                 {
                     // A word at index 1 still counts as the start of the sentence when index 0 is
                     // a space word.
@@ -1846,7 +1851,7 @@ namespace Symenex.IQ.Build
                 }
 
                 //word case
-                if (wordCase != eCase.Any)
+                if (wordCase != eCase.AsIs)
                 {
                     if (wordCase == eCase.Capitalized &&
                         (wordIQ.Capitalized == false && wordIQ.CapitalizedMixed == false))

@@ -11,8 +11,6 @@ using System.Security;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using System.Collections;
-using Symenex.Helpers.AdditionalExtensions;
-using DescriptionsIQ;
 
 namespace Symenex.IQ.Build
 {
@@ -495,6 +493,9 @@ namespace Symenex.IQ.Build
             }
         }
 
+        public const int LevelZero = 0;
+        public const int LevelOne = 1;
+
         public int LevelDeep { get { return _levelDeep; } set { _levelDeep = value; } }
 
         public List<RunIQ> Runs { get { return RunsByCompareTypeSpacesHyphenes(eCompareTypeSpacesHyphenes.Normalized); } }
@@ -838,9 +839,11 @@ namespace Symenex.IQ.Build
 
         /// <summary>
         /// Builds WordprocessingML run markup. Each run becomes &lt;w:r&gt;, holding optional
-        /// &lt;w:rPr&gt;, then &lt;w:t&gt; for text or &lt;w:sym&gt; for a symbol.
+        /// &lt;w:rPr&gt;, then &lt;w:t&gt; for text or &lt;w:sym&gt; for a symbol. With
+        /// includeParagraphMarker, a paragraph end closing a run's text is written as &lt;w:cr/&gt;
+        /// after its &lt;w:t&gt;.
         /// </summary>
-        public static string GetWordMLRuns(List<RunIQ> runs, bool withFormatting = true)
+        public static string GetWordMLRuns(List<RunIQ> runs, bool withFormatting = true, bool includeParagraphMarker = false)
         {
             var stringBuilderRuns = new StringBuilder();
             foreach (RunIQ runIQ in runs)
@@ -866,13 +869,17 @@ namespace Symenex.IQ.Build
                 if (string.IsNullOrEmpty(runIQ.SymbolHex))
                 {
                     // Escaping is applied before the trim test, so entities do not affect it.
-                    var stringRaw = SecurityElement.Escape(runIQ.Text.ToString());
+                    var stringText = runIQ.Text.ToString();
+                    bool boolMarker = includeParagraphMarker && stringText.EndsWith(DocumentIQ.PARAGRAPH_END.ToString());
+                    var stringRaw = SecurityElement.Escape(boolMarker ? stringText.Substring(0, stringText.Length - 1) : stringText);
                     // Leading or trailing whitespace needs xml:space="preserve", or Word drops it.
                     // For " a" the output is <w:t xml:space="preserve"> a</w:t>.
                     if (stringRaw == stringRaw.Trim())
                         stringBuilderRun.Append(string.Format("<w:t>{0}</w:t>", stringRaw));
                     else
                         stringBuilderRun.Append(string.Format("<w:t xml:space=\"preserve\">{0}</w:t>", stringRaw));
+                    if (boolMarker)
+                        stringBuilderRun.Append("<w:cr/>");
                 }
                 else
                     stringBuilderRun.Append(string.Format("<w:sym w:font=\"{0}\" w:char=\"{1}\"/>", runIQ.Font, runIQ.SymbolHex));

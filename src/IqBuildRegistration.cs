@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Extension;
 using Symenex.IQ.Build.UsageTracking;
 
 namespace Symenex.IQ.Build

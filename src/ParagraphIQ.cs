@@ -429,7 +429,7 @@ namespace Symenex.IQ.Build
                             }
                             #endregion
                             #region FontStyle
-                            if (characterIQ.FontStyle != eFontStyle.None)
+                            if (characterIQ.FontStyle != eFontStyle.Regular)
                             {
                                 if (!fontStyleList.ContainsKey(0))
                                 {

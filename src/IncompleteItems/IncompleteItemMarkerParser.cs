@@ -1,4 +1,3 @@
-using Symenex.DataObject;
 using System.Collections.Generic;
 using System.Linq;
 using System;

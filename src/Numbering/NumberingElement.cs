@@ -43,7 +43,7 @@ namespace Symenex.IQ.Build.Numbering
         private string _stringListNumStartAt = string.Empty;
         private string _stringListNumListName = string.Empty;
 
-        private eNumberingType _type = eNumberingType.Unknown;
+        private eNumberingType _type = eNumberingType.None;
 
         private string _stringPStyle = string.Empty;
 
@@ -789,7 +789,7 @@ namespace Symenex.IQ.Build.Numbering
                         if ((patternType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha)
                         {
                             patternType &= ~eNumberingPatternType.Alpha;
-                            patternType |= eNumberingPatternType.Alphanumeric;
+                            patternType |= eNumberingPatternType.AlphaNumeric;
                         }
                     }
                     else if (Char.IsLetter(ch))
@@ -797,7 +797,7 @@ namespace Symenex.IQ.Build.Numbering
                         if ((patternType & eNumberingPatternType.Numeric) == eNumberingPatternType.Numeric)
                         {
                             patternType &= ~eNumberingPatternType.Numeric;
-                            patternType |= eNumberingPatternType.Alphanumeric;
+                            patternType |= eNumberingPatternType.AlphaNumeric;
                         }
                         else if ((patternType & eNumberingPatternType.Uppercase) == eNumberingPatternType.Uppercase && Char.IsLower(ch))
                         {

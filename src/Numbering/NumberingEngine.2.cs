@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Symenex.IQ.Build;
-using Symenex.IQ.Utilities;
 using Math = System.Math;
 
 namespace Symenex.IQ.Build.Numbering

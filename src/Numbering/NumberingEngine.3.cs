@@ -1,4 +1,3 @@
-using Microsoft.Practices.Unity;
 using Symenex.Helpers;
 using Symenex.IQ.Build.Numbering;
 using Symenex.Logging;

@@ -440,7 +440,7 @@ namespace Symenex.IQ.Build.Numbering
                 {
                     _hashtableSentenceEndingOrBreakingCharacters = new Hashtable();
                     _hashtableSentenceEndingOrBreakingCharacters.Add(DocumentIQ.CharPeriod, true);
-                    _hashtableSentenceEndingOrBreakingCharacters.Add(DocumentIQ.CharComma, true);
+                    _hashtableSentenceEndingOrBreakingCharacters.Add(DocumentIQ.COMA, true);
                     _hashtableSentenceEndingOrBreakingCharacters.Add(DocumentIQ.CharColon, true);
                     _hashtableSentenceEndingOrBreakingCharacters.Add(DocumentIQ.CharExclamation, true);
                     _hashtableSentenceEndingOrBreakingCharacters.Add(DocumentIQ.CharQuestion, true);

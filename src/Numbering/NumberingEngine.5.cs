@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text.RegularExpressions;
-using Symenex.OutlooksIQ;
 
 namespace Symenex.IQ.Build.Numbering
 {

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Collections;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using Symenex.BO;
 using Symenex.Logging;
-using Symenex.Helpers.Numbering;
 using Symenex.Helpers;
 
 namespace Symenex.IQ.Build.Numbering

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
 using Symenex.Logging;
 
 namespace Symenex.IQ.Build.Numbering

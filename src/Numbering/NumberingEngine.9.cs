@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
-using Symenex.IQ.DomainModel;
 
 namespace Symenex.IQ.Build.Numbering
 {

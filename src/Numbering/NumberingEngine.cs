@@ -847,8 +847,8 @@ namespace Symenex.IQ.Build.Numbering
 
                 // aAbsNumberingElements is passed by ref and shared across the loop, so each
                 // lookup can see state left by earlier elements.
-                NumberingElement previous = this.GetPreviousNumberingLevel(ref aAbsNumberingElements, numberingElement);
-                NumberingElement next = this.GetNextNumberingLevel(dictionaryAllNumberingElements.Keys.ToList(), i, numberingElement);
+                NumberingElement previous = GetPreviousNumberingLevel(ref aAbsNumberingElements, numberingElement);
+                NumberingElement next = GetNextNumberingLevel(dictionaryAllNumberingElements.Keys.ToList(), i, numberingElement);
 
                 numberingElement.RerunPatternRecognition(previous, next);
             }

@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Symenex.IQ.Logging.ExceptionHandling.Classes;
-using Symenex.IQ.Contract.Logging.Exceptions;
-using Symenex.IQ.Logging.Classes.Exceptions;
 using Symenex.IQ;
-using Symenex.IQ.Logging;
 using System.Collections;
-using Symenex.IQ.Transaction.Entities;
-using Symenex.IQ.Logging.Configuration;
 using System.Globalization;
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Symenex.IQ.Build.Numbering
 {
@@ -68,6 +69,73 @@ namespace Symenex.IQ.Build.Numbering
         {
             get { return _theme; }
             set { _theme = value; }
+        }
+
+        /// <summary>
+        /// Lower-case roman numerals from "i" = 1 to "m" = 1000, added in counting order, so
+        /// ListRomanNumbers[0] is "i". Built on the first get; later gets return the same instance.
+        /// </summary>
+        public static Dictionary<string, int> DictionaryRomanNumbers
+        {
+            get
+            {
+                if (_dictionaryRomanNumbers == null)
+                {
+                    int[] values = { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };
+                    string[] numerals = { "m", "cm", "d", "cd", "c", "xc", "l", "xl", "x", "ix", "v", "iv", "i" };
+
+                    _dictionaryRomanNumbers = new Dictionary<string, int>();
+                    for (int number = 1; number <= 1000; number++)
+                    {
+                        // Greedy conversion: take the largest value that still fits, e.g. 49 is "xl" + "ix".
+                        string roman = string.Empty;
+                        int rest = number;
+                        for (int i = 0; i < values.Length; i++)
+                        {
+                            while (rest >= values[i])
+                            {
+                                roman += numerals[i];
+                                rest -= values[i];
+                            }
+                        }
+                        _dictionaryRomanNumbers.Add(roman, number);
+                    }
+                }
+                return _dictionaryRomanNumbers;
+            }
+        }
+
+        /// <summary>
+        /// Numeric ordinals from "1st" = 1 to "1000th" = 1000, lower-case, in counting order, as
+        /// used by AlphaNumeric numbering patterns; a value of 1 is read as a restart. Built on the
+        /// first get; later gets return the same instance. Cross-named like its siblings: it fills
+        /// _dictionaryOrdinalNumeric.
+        /// </summary>
+        public static Dictionary<string, int> DictionaryCardinalNumeric
+        {
+            get
+            {
+                if (_dictionaryOrdinalNumeric == null)
+                {
+                    _dictionaryOrdinalNumeric = new Dictionary<string, int>();
+                    for (int number = 1; number <= 1000; number++)
+                    {
+                        // 11, 12 and 13 (also 111, 212, …) take "th"; otherwise the last digit decides.
+                        string suffix = "th";
+                        if (number % 100 < 11 || number % 100 > 13)
+                        {
+                            switch (number % 10)
+                            {
+                                case 1: suffix = "st"; break;
+                                case 2: suffix = "nd"; break;
+                                case 3: suffix = "rd"; break;
+                            }
+                        }
+                        _dictionaryOrdinalNumeric.Add(number.ToString(CultureInfo.InvariantCulture) + suffix, number);
+                    }
+                }
+                return _dictionaryOrdinalNumeric;
+            }
         }
 
         /// <summary>

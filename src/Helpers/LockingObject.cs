@@ -1,0 +1,9 @@
+namespace Symenex.Helpers
+{
+    /// <summary>
+    /// An object to lock on.
+    /// </summary>
+    public class LockingObject
+    {
+    }
+}
