@@ -8,7 +8,7 @@ namespace Symenex.IQ.Build.Tests
     {
         internal static string Sample
         {
-            get { return File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(DocumentModelTests).Assembly.Location), "Data", "sample.xml")); }
+            get { return TestDocs.Data("sample.xml"); }
         }
 
         [Fact]
