@@ -508,8 +508,9 @@ namespace Symenex.IQ.Build.Numbering
 				}
 				else
 				{
-					// Get the written number from the cardinal written number collection.
-					returnText = GetListValue(ListCardinal, intRequestedLevelElementIndex);
+					// Get the written number from the cardinal written number collection; it starts at "first", so
+					// number n sits at index n - 1.
+					returnText = GetListValue(ListCardinal, intRequestedLevelElementIndex - 1);
 				}
 
 				// If mixedcase.

@@ -87,5 +87,24 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("5-2-a", typed.KeyBasedOnPattern);
             Assert.Equal("section-5-2-a", typed.KeyBasedOnPatternRawNoPunctuation);
         }
+
+        static string Lvl(int i, string fmt, string text, string extra = "")
+        {
+            return "<w:lvl w:ilvl=\"" + i + "\"><w:start w:val=\"1\"/><w:numFmt w:val=\"" + fmt + "\"/><w:lvlText w:val=\"" + text + "\"/>" + extra + "</w:lvl>";
+        }
+
+        [Fact]
+        public void PatternTypesRestartsAndListNumSwitches()
+        {
+            string numbering = "<w:abstractNum w:abstractNumId=\"5\">" + Lvl(0, "upperRoman", "Article %1") + Lvl(1, "decimalZero", "%1.%2") +
+                Lvl(2, "upperLetter", "%3.", "<w:lvlRestart w:val=\"1\"/>") + Lvl(3, "ordinal", "%4") + "</w:abstractNum><w:num w:numId=\"7\"><w:abstractNumId w:val=\"5\"/></w:num>";
+            string body = Item(7, 0, "a") + Item(7, 1, "b") + Item(7, 2, "c") + Item(7, 1, "d") + Item(7, 2, "e") + Item(7, 0, "f") + Item(7, 2, "g") + Item(7, 3, "h") + Item(7, 3, "i") +
+                ListNum("A ", "LISTNUM \"Unknown\" \\l 1", "") + ListNum("A ", "LISTNUM NumberDefault \\l 1 \\s 4", "") + ListNum("A ", "LISTNUM \\l 2", "");
+            TextIQ t = new TextIQ(TestDocs.Package(body, numbering), false, false, NumberingEngine.HashtableNumberingKeyWords);
+            // level 2 restarts only after level 0 (lvlRestart 1); the roman parent is rendered in the child's numerals.
+            Assert.Equal(new[] { "Article I", "1.01", "A.", "1.02", "B.", "Article II", "A.", "first", "second" }, Enumerable.Range(0, 9).Select(i => t.MapNumbering[i].T));
+            // an unknown list name numbers in NumberDefault; \s sets the start; a LISTNUM without name continues the last list.
+            Assert.Equal(new[] { "1)", "4)", "a)" }, Enumerable.Range(9, 3).Select(i => t.MapListNums[i].Values.Single().T));
+        }
     }
 }
