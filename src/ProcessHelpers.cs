@@ -979,6 +979,11 @@ namespace Symenex.IQ.Build
                 {
                     dictionaryGroupWordIQParagraphReferences.Remove(groupWordIQ);
                 }
+                // As in CheckReferences, the pattern is tried again with the numbering keywords left out: "clause 1.1" names "1.1".
+                else if (patternArrayNumberingKeyWordsOmited.Count > 0 && PatternIsAReference(listAllNumberingElements, NumberingElement.GenerateReferenceKey(patternArrayNumberingKeyWordsOmited, patternArrayNumberingKeyWordsOmitedTypes)))
+                {
+                    dictionaryGroupWordIQParagraphReferences.Remove(groupWordIQ);
+                }
             }
         }
 
