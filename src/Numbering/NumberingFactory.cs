@@ -13,6 +13,7 @@ namespace Symenex.IQ.Build.Numbering
         /// </summary>
         private static Dictionary<String, int> _dictionaryRomanNumbers = null;
         private static Dictionary<String, int> _dictionaryOrdinal = null;
+        private static Dictionary<String, int> _dictionaryCardinalDashed = null;
         private static Dictionary<String, int> _dictionaryOrdinalNumeric = null;
         private static Dictionary<String, int> _dictionaryCardinal = null;
 
