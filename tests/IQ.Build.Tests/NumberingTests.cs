@@ -8,12 +8,14 @@ namespace Symenex.IQ.Build.Tests
     public class NumberingTests
     {
         // numId 1: 1. / 1.1 / (a) / (i); numId 2: style-linked ("ListHeading"), starts at 5.
-        const string Numbering =
+        static string Ind(int left)
+        {
+            return "<w:pPr><w:ind w:left=\"" + left + "\" w:hanging=\"360\"/></w:pPr>";
+        }
+
+        static readonly string Numbering =
             "<w:abstractNum w:abstractNumId=\"0\">" +
-            "<w:lvl w:ilvl=\"0\"><w:start w:val=\"1\"/><w:numFmt w:val=\"decimal\"/><w:lvlText w:val=\"%1.\"/></w:lvl>" +
-            "<w:lvl w:ilvl=\"1\"><w:start w:val=\"1\"/><w:numFmt w:val=\"decimal\"/><w:lvlText w:val=\"%1.%2\"/></w:lvl>" +
-            "<w:lvl w:ilvl=\"2\"><w:start w:val=\"1\"/><w:numFmt w:val=\"lowerLetter\"/><w:lvlText w:val=\"(%3)\"/></w:lvl>" +
-            "<w:lvl w:ilvl=\"3\"><w:start w:val=\"1\"/><w:numFmt w:val=\"lowerRoman\"/><w:lvlText w:val=\"(%4)\"/></w:lvl></w:abstractNum>" +
+            Lvl(0, "decimal", "%1.", Ind(720)) + Lvl(1, "decimal", "%1.%2", Ind(1440)) + Lvl(2, "lowerLetter", "(%3)", Ind(2160)) + Lvl(3, "lowerRoman", "(%4)", Ind(2880)) + "</w:abstractNum>" +
             "<w:abstractNum w:abstractNumId=\"1\"><w:lvl w:ilvl=\"0\"><w:start w:val=\"1\"/><w:numFmt w:val=\"decimal\"/><w:lvlText w:val=\"Schedule %1\"/><w:pStyle w:val=\"ListHeading\"/></w:lvl></w:abstractNum>" +
             "<w:num w:numId=\"1\"><w:abstractNumId w:val=\"0\"/></w:num>" +
             "<w:num w:numId=\"2\"><w:abstractNumId w:val=\"1\"/><w:lvlOverride w:ilvl=\"0\"><w:startOverride w:val=\"2\"/></w:lvlOverride></w:num>";
@@ -105,6 +107,131 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(new[] { "Article I", "1.01", "A.", "1.02", "B.", "Article II", "A.", "first", "second" }, Enumerable.Range(0, 9).Select(i => t.MapNumbering[i].T));
             // an unknown list name numbers in NumberDefault; \s sets the start; a LISTNUM without name continues the last list.
             Assert.Equal(new[] { "1)", "4)", "a)" }, Enumerable.Range(9, 3).Select(i => t.MapListNums[i].Values.Single().T));
+        }
+
+        // Lists (indented by level), typed numbering, in-text items, references and a legislation name.
+        static DocumentIQ Contract(out List<ParagraphIQ> paras)
+        {
+            string body = Item(1, 0, "Definitions") + Item(1, 1, "The Price is due twenty one (21) days after the first invoice.") +
+                Item(1, 2, "the Buyer shall pay; and") + Item(1, 2, "the Seller shall deliver.") + Item(1, 0, "Payment") + Item(1, 2, "interest accrues daily.") +
+                TestDocs.Paragraphs("2.1 The Buyer shall pay the Price in accordance with clause 1.1.", "2.3 Payment is subject to clauses 1.1 and 2(a) and Schedule 2.",
+                    "The Seller may: (a) terminate; (b) suspend; (d) claim damages.", "See clause 9.4 and section 5 of the Companies Act 2006.") + Styled("ListHeading", "Prices");
+            return TestDocs.Model(TestDocs.Package(body, Numbering, Styles), out paras);
+        }
+
+        static List<WordIQ> Words(ParagraphIQ p)
+        {
+            return p.Sentences.SelectMany(s => s.Words).ToList();
+        }
+
+        [Fact]
+        public void J11_WrittenNumbers()
+        {
+            List<ParagraphIQ> paras;
+            Contract(out paras);
+            List<WordIQ> words = Words(paras[1]);
+            var collected = new List<WordIQ>();
+            // the walk starts at the word after the one given
+            Assert.Equal("twenty one", NumberingFactory.DetectWrittenNumberCardinal(words.First(w => w.Text == "due"), collected, true));
+            Assert.Equal(new[] { "twenty", " ", "one" }, collected.Select(w => w.Text));
+            Assert.Equal("first", NumberingFactory.DetectWrittenNumberOrdinal(words[words.FindIndex(w => w.Text == "first") - 2], new List<WordIQ>(), true));
+            // the spaced and the dashed ordinal tables are separate
+            Assert.Equal(21, NumberingFactory.DictionaryCardinal["twenty first"]);
+            Assert.Equal(21, NumberingFactory.DictionaryCardinalDashed["twenty-first"]);
+        }
+
+        [Fact]
+        public void J12_ModelInDocumentOrderAndInconsistentNumbering()
+        {
+            List<ParagraphIQ> paras;
+            NumberingEngine e = Contract(out paras).NumberingEngine;
+            var all = e.AllNumberingElements;
+            Assert.Equal(new[] { "1.", "1.1", "(a)", "(b)", "2.", "(a)", "2.1", "2.3", "(a)", "(b)", "(d)", "Schedule 2" }, all.Keys.Select(k => k.T));
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 8, 8, 10 }, all.Values.Select(p => paras.IndexOf(p)));
+            NumberingElement a = all.Keys.ElementAt(2), a2 = all.Keys.ElementAt(5);
+            Assert.Equal("1.1", a.Parent.T);
+            Assert.Equal("2.", a2.Parent.T);
+            Assert.True(a.IlvlGUI > a.Parent.IlvlGUI);
+            Assert.Equal(new[] { "(d)", "2.3" }, e.GetNumberingElementsWithNumberingProblems(false).Select(k => k.T).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void J13_TypedNumberingAndInTextItems()
+        {
+            List<ParagraphIQ> paras;
+            NumberingEngine e = Contract(out paras).NumberingEngine;
+            Assert.Equal(eNumberingType.NumberingTyped, e.GetNumberingElement(paras[6]).Type);
+            Assert.Equal("2.1", e.GetNumberingElement(paras[6]).T);
+            Dictionary<int, NumberingElement> items = e.GetListNums(paras[8]);
+            Assert.Equal(new[] { "(a)", "(b)", "(d)" }, items.Values.Select(v => v.T));
+            Assert.All(items.Values, v => Assert.Equal(eNumberingType.ListNumTyped, v.Type));
+            Assert.Equal("(a)", paras[8].Text.Substring(items.Keys.First(), 3));
+            Assert.Null(e.GetNumberingElement(paras[9]));
+        }
+
+        // J14's caller chain: ProcessHelpers' public steps in the order JOBS.md gives.
+        static Dictionary<string, string> Resolve(DocumentIQ doc, List<ParagraphIQ> paras, Dictionary<GroupWordsIQ, GroupWordsIQ> refs)
+        {
+            NumberingEngine e = doc.NumberingEngine;
+            var result = new Dictionary<string, string>();
+            GroupWordsIQ previous = null;
+            foreach (GroupWordsIQ r in refs.Keys)
+            {
+                if (previous != null) ProcessHelpers.ProcessReferenceForPreceedingKeyWord(previous, r, NumberingEngine.HashtableNumberingKeyWords);
+                previous = r;
+                List<NumberingElement> hits = ProcessHelpers.CheckReferences(r, e.NumberingElementsByRawPatternNoPunctuation, e.NumberingElementsByPattern,
+                    e.AllNumberingElementsIndexByNumberingElement, e.AllNumberingElements.Keys.ToList(), null);
+                hits = ProcessHelpers.FilterByParagraphExclusions(hits, e, new Dictionary<int, bool>());
+                hits = ProcessHelpers.FilterByLocatorTrigger(hits, r, e);
+                if (hits != null) ProcessHelpers.RemoveElementsWhoseEndPathDoNotMatch(hits, r);
+                result[r.Text] = hits == null ? null : string.Join(",", hits.Select(h => paras.IndexOf(e.AllNumberingElements[h]) + ":" + h.T));
+            }
+            return result;
+        }
+
+        [Fact]
+        public void J14_ReferencesResolvedToNumberedParagraphs()
+        {
+            List<ParagraphIQ> paras;
+            DocumentIQ doc = Contract(out paras);
+            var refs = ProcessHelpers.GetReferences(paras, new Dictionary<int, bool>(), null, new List<GroupWordsIQ>());
+            Dictionary<string, string> hits = Resolve(doc, paras, refs);
+            Assert.Equal("1:1.1", hits["clause 1.1"]);
+            Assert.Equal("1:1.1", hits["clauses 1.1"]);
+            Assert.Equal("5:(a)", hits["2(a)"]);   // "clause" carried over from "clauses 1.1"
+            Assert.Equal("10:Schedule 2", hits["Schedule 2"]);
+            Assert.Null(hits["clause 9.4"]);
+            Assert.Null(hits["section 5"]);
+        }
+
+        [Fact]
+        public void J15_ReferencesWithoutTarget()
+        {
+            List<ParagraphIQ> paras;
+            NumberingEngine e = Contract(out paras).NumberingEngine;
+            var refs = ProcessHelpers.GetReferences(paras, new Dictionary<int, bool>(), null, new List<GroupWordsIQ>());
+            GroupWordsIQ previous = null;
+            foreach (GroupWordsIQ r in refs.Keys)
+            {
+                if (previous != null) ProcessHelpers.ProcessReferenceForPreceedingKeyWord(previous, r, NumberingEngine.HashtableNumberingKeyWords);
+                previous = r;
+            }
+            ProcessHelpers.RemoveReferencesThatExists(refs, e.AllNumberingElements.Keys.ToList());
+            Assert.Equal(new[] { "clause 9.4", "section 5" }, refs.Keys.Select(r => r.Text));
+        }
+
+        [Fact]
+        public void J16_LegislationReferenceMerged()
+        {
+            List<ParagraphIQ> paras;
+            Contract(out paras);
+            List<WordIQ> words = Words(paras[9]);
+            var act = new GroupWordsIQ(words.GetRange(words.FindIndex(w => w.Text == "Companies"), 5), eGroupWordsIQType.Other, null);
+            Assert.Equal("Companies Act 2006", act.Text);
+            var refs = ProcessHelpers.GetReferences(paras, new Dictionary<int, bool>(), null, new List<GroupWordsIQ> { act });
+            Assert.Contains("section 5 of the Companies Act 2006", refs.Keys.Select(r => r.Text));
+            Assert.DoesNotContain("section 5", refs.Keys.Select(r => r.Text));
+            Assert.Contains("clause 9.4", refs.Keys.Select(r => r.Text));
         }
     }
 }
