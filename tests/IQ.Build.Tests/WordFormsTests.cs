@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Symenex.IQ.Build.IncompleteItems.Settings;
 using Symenex.IQ.Build.Pluralization;
 using Symenex.IQ.Build.UsageTracking;
 using Unity;
@@ -53,6 +54,48 @@ namespace Symenex.IQ.Build.Tests
             Assert.True(service.IsPlural("sheep") && service.IsSingular("sheep"));
             Assert.True(service.IsPlural("Chinese") && service.IsSingular("Chinese"));
             Assert.False(service.IsPlural("whose"));
+        }
+
+        static string Marker(string id, string marker, string repeatable)
+        {
+            return "<SideFilter><ID>" + id + "</ID><FilterType>IncompleteItems</FilterType><Tag>IncompleteItemsSettings</Tag>" +
+                "<TriggerCollectionType>List</TriggerCollectionType><T0>" + marker + "</T0><T1>" + repeatable + "</T1><T2>[</T2><T3>]</T3>" +
+                "<T4>False</T4><T5>False</T5></SideFilter>";
+        }
+
+        static IncompleteItemSettings LoadMarkers(string file)
+        {
+            return new SettingsFactory(new AdapterFactory(file)).CreateIncompleteItemsSettings();
+        }
+
+        [Fact]
+        public void J27_MarkersAddChangeDeleteSaveReload_CancelRestores()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "iqbuild-markers-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, "<TermDefinitionStorage>" + Marker("11111111-1111-1111-1111-111111111111", "*", "False") +
+                Marker("22222222-2222-2222-2222-222222222222", "_", "True") + "</TermDefinitionStorage>");
+            var settings = LoadMarkers(file);
+            Assert.Equal(new[] { "*", "_" }, settings.IncompleteItems.Select(i => i.Marker));
+            IncompleteItem first = settings.IncompleteItems[0], second = settings.IncompleteItems[1];
+            Assert.True(second.Repeatable && second.ShowOnMenu);
+
+            var added = new IncompleteItem(Guid.NewGuid(), "\u25CF", false, "[", "]", true, false, false);
+            settings.Add(added);
+            Assert.True(settings.Update(new IncompleteItem(first.Id, "#", true, "[", "]", false, false, true)));
+            settings.Delete(second);
+            settings.Save();
+
+            var reloaded = LoadMarkers(file).IncompleteItems;
+            Assert.Equal(new[] { "#", "\u25CF" }, reloaded.Select(i => i.Marker));
+            Assert.True(reloaded[0].Repeatable);
+            Assert.True(reloaded[1].MatchFormat && !reloaded[1].ShowOnMenu);
+            Assert.Contains("<T6>False</T6>", File.ReadAllText(file));
+
+            settings.Add(new IncompleteItem(Guid.NewGuid(), "?", false, "", "", false, false, true));
+            settings.Delete(added);
+            settings.Cancel();
+            settings.Save();
+            Assert.Equal(new[] { "#", "\u25CF" }, LoadMarkers(file).IncompleteItems.Select(i => i.Marker));
         }
 
         [Fact]
