@@ -97,10 +97,10 @@ namespace Symenex.IQ.Build.Pluralization
                     yield return withoutSignForm;
                 }
 
-                if (new StringPluralizationService().IsPlural(withoutSignFormText))
+                if (new StringPluralizationService().IsPlural(withoutSignForm[withoutSignForm.Count - 1].Text))
                 {
                     // A signed term that is already plural, such as "Roller Bands(TM)", is not
-                    // singularized.
+                    // singularized; the service takes one word, so its last word decides.
                     singularizeIfPossible = false;
                 }
             }

@@ -120,7 +120,8 @@ namespace Symenex.IQ.Build.Tests
             Assert.Contains("Roller Band\u00A9", signed);
             Assert.Contains("Roller Bands", signed);
             Assert.Contains("Roller Band's", signed);
-            Assert.DoesNotContain("Roller Bands", Forms("Roller Bands\u00AE").Skip(1).Where(f => f.EndsWith("d")));
+            Assert.DoesNotContain("Band", Forms("Bands\u00AE"));
+            Assert.DoesNotContain("Roller Band", Forms("Roller Bands\u00AE"));
 
             // a word holding a symbol character (w:sym) just takes "s" / "'s"; a symbol sign is cut as a token
             Words symbolWord = new ToSignChange("\uF0A7", "F0A7").Change(W("Band"), 0);
@@ -209,6 +210,7 @@ namespace Symenex.IQ.Build.Tests
             settings.Cancel();
             settings.Save();
             Assert.Equal(new[] { "<w:r><w:t>.</w:t></w:r>", added.Marker }, LoadMarkers(file).IncompleteItems.Select(i => i.Marker));
+            File.Delete(file);
         }
 
         [Fact]
