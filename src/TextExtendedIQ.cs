@@ -117,6 +117,7 @@ namespace Symenex.IQ.Build
         /// <param name="compareTypeSpacesHyphenes">Compare type for spaces nad hyphenes</param>
         public TextExtendedIQ(List<string> strings, eCompareTypeSpacesHyphenes compareTypeSpacesHyphenes = eCompareTypeSpacesHyphenes.Normalized)
         {
+            _compareTypeSpacesHyphenes = compareTypeSpacesHyphenes;
             StringBuilder sbRuns = new StringBuilder();
             // The strings are joined with no separator, so the run check below applies to the
             // start of the first string only.
@@ -144,6 +145,7 @@ namespace Symenex.IQ.Build
         /// <param name="compareTypeSpacesHyphenes">Compare type for spaces nad hyphenes</param>
         public TextExtendedIQ(string runs, eCompareTypeSpacesHyphenes compareTypeSpacesHyphenes = eCompareTypeSpacesHyphenes.Normalized)
         {
+            _compareTypeSpacesHyphenes = compareTypeSpacesHyphenes;
             // Same rule as the list constructor: plain text is escaped, then wrapped into one
             // w:r/w:t run.
             if (!runs.Trim().StartsWith(RUN_INDICATOR))
@@ -162,6 +164,7 @@ namespace Symenex.IQ.Build
         /// <param name="compareTypeSpacesHyphenes">Compare type for spaces nad hyphenes</param>
         public TextExtendedIQ(List<WordIQ> words, eCompareTypeSpacesHyphenes compareTypeSpacesHyphenes = eCompareTypeSpacesHyphenes.Normalized)
         {
+            _compareTypeSpacesHyphenes = compareTypeSpacesHyphenes;
             for (int i = 0; i < words.Count; i++)
             {
                 for (int j = 0; j < words[i].CharactersList.Count; j++)
@@ -184,6 +187,7 @@ namespace Symenex.IQ.Build
         /// <param name="compareTypeSpacesHyphenes">Compare type for spaces nad hyphenes</param>
         public TextExtendedIQ(List<CharacterIQ> characterList, eCompareTypeSpacesHyphenes compareTypeSpacesHyphenes = eCompareTypeSpacesHyphenes.Normalized)
         {
+            _compareTypeSpacesHyphenes = compareTypeSpacesHyphenes;
             // The caller's list is kept by reference, so later changes to it show up in this text.
             // HasSymbols reflects only the symbols present now.
             _characterList = characterList;
