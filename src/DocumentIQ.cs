@@ -3371,10 +3371,8 @@ namespace Symenex.IQ.Build
                 this.StoriesParagraphs[storyType][intParagraphIndex].Sentences.Capacity += 1;
             }
 
-            // Sentences at or after the new index move up by one before the insert, so their
-            // indexes stay equal to their list positions.
-            this.StoriesParagraphs[storyType][intParagraphIndex].MoveSentences(storyType, intSenetenceIndex, 1);
-
+            // ParagraphIQ.InsertSentence moves the sentences at or after the new index up by one,
+            // so their indexes stay equal to their list positions.
             return this.StoriesParagraphs[storyType][intParagraphIndex].InsertSentence(storyType, intSenetenceIndex);
         }
 

@@ -690,6 +690,7 @@ namespace Symenex.IQ.Build
             // The sentence is given its own index when it is created, so the index passed in must
             // be its final position.
             Sentences.Insert(intSenetenceIndex, new SentenceIQ(this, intSenetenceIndex));
+            this.sentenceMove += Sentences[intSenetenceIndex].Position.SentenceIndexMove;
             return Sentences[intSenetenceIndex];
         }
         public WordIQ InsertWord(int intSentenceIndex, int intWordIndex, int positionFromTheBeginningOfParagraph)

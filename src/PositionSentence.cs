@@ -22,7 +22,7 @@ namespace Symenex.IQ.Build
         }
 
         /// <summary>
-        /// Gets the index in ParagraphIQ.Sentences
+        /// Gets the index in ParagraphIQ.Sentences; it changes only through SentenceIndexMove
         /// </summary>
         public int SentenceIndex { get; private set; }
 
@@ -39,6 +39,17 @@ namespace Symenex.IQ.Build
         public StoryType StoryType
         {
             get { return _positionParagraph.StoryType; }
+        }
+
+        /// <summary>
+        /// Shifts this sentence's index by intDelta when it is in the story and at or after intIndexStart
+        /// </summary>
+        public void SentenceIndexMove(StoryType storyType, int intIndexStart, int intDelta)
+        {
+            if (storyType == StoryType && SentenceIndex >= intIndexStart)
+            {
+                SentenceIndex += intDelta;
+            }
         }
     }
 }

@@ -477,16 +477,16 @@ namespace Symenex.IQ.Build
 
         /// <summary>
         /// Existing words are shifted up by one before the new word is inserted, so the new word
-        /// keeps intWordIndex and is not shifted itself. The new word is not subscribed to wordMove
-        /// and is not added to WordsTrimmed.
+        /// keeps intWordIndex and is not shifted itself. The new word is then subscribed to wordMove.
         /// </summary>
         public WordIQ InsertWord(int intWordIndex, int positionFromTheBeginningOfParagraph)
         {
-            if (intWordIndex < _listAllWords.Count - 1)
+            if (intWordIndex < _listAllWords.Count)
             {
                 wordMove.Invoke(intWordIndex, 1);
             }
             _listAllWords.Insert(intWordIndex, new WordIQ(this, intWordIndex, positionFromTheBeginningOfParagraph));
+            wordMove += new PositionMoveIndex(_listAllWords[intWordIndex].Position.WordIndexMove);
             return _listAllWords[intWordIndex];
         }
 

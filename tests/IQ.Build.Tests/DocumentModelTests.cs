@@ -68,5 +68,98 @@ namespace Symenex.IQ.Build.Tests
             Assert.NotEqual(new TextExtendedIQ(new List<string> { "a\u00A0b" }, raw), new TextExtendedIQ("a b", raw));
             Assert.NotEqual(new TextExtendedIQ(TextExtendedIQ.FromStringWithNoFormatting("a\u00A0b").CharacterList, raw), new TextExtendedIQ("a b", raw));
         }
+
+        [Fact]
+        public void J2_BuildsStoriesParagraphsSentencesWordsCharacters()
+        {
+            List<ParagraphIQ> paras;
+            DocumentIQ doc = TestDocs.Model(Sample, out paras);
+
+            Assert.Equal(7, paras.Count);
+            Assert.Equal(6, doc.StoriesParagraphs[StoryType.Main].Count);
+            Assert.Single(doc.StoriesParagraphs[StoryType.Footnote]);
+            Assert.Equal(new[] { "0", "1", "2", "3", "4", "5", "6" }, doc.DictionaryParagraphId.Keys.OrderBy(k => k).ToArray());
+            ParagraphIQ p1 = doc.StoriesParagraphs[StoryType.Main][1];
+            Assert.StartsWith("1. ", p1.Text);
+            Assert.Equal("The Buyer shall pay.", p1.Sentences[0].Text);
+            Assert.Equal("1.", doc.NumberingEngine.GetNumberingElement(p1).T);
+            ParagraphIQ note = doc.StoriesParagraphs[StoryType.Footnote][0];
+            Assert.Equal(1, note.Position.AnchorPosition.ParagraphIndex);
+            Assert.Equal(StoryType.Main, note.Position.AnchorPosition.StoryType);
+            Assert.Equal(new List<string> { "6" }, p1.AnchoredParagraphsIds);
+            WordIQ buyer = p1.Sentences[0].Words.First(w => w.Text == "Buyer");
+            Assert.Equal(5, buyer.CharactersList.Count);
+            Assert.True(buyer.CharactersList.All(c => c.FontStyle == eFontStyle.Bold));
+            Assert.True(doc.StoriesParagraphs[StoryType.Main][3].InsideTable);
+            foreach (ParagraphIQ p in paras)
+                AssertIndexes(p);
+        }
+
+        [Fact]
+        public void J3_FindsTextWordListPatternAndGroupsHits()
+        {
+            List<ParagraphIQ> paras;
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay the Seller.", "The buyer agrees.")), out paras);
+
+            List<WordIQ> text = DocumentIQ.ApplyFilters(paras, "Buyer", eCompareType.Normalized);
+            Assert.Equal(2, text.Count);
+            Assert.Single(DocumentIQ.ApplyFilters(paras, "Buyer", eCompareType.NotNormalized));
+            List<WordIQ> list = DocumentIQ.ApplyFilters(paras, new List<string> { "shall", " ", "pay" }, eCompareType.NotNormalized);
+            Assert.Equal(new[] { "shall", " ", "pay" }, list.Select(w => w.Text).ToArray());
+            List<WordIQ> pattern = DocumentIQ.ApplyFilters(paras, TextExtendedIQ.FromStringWithNoFormatting("the Seller").CharacterList, eCompareType.Normalized, false);
+            Assert.Equal("the Seller", string.Concat(pattern.Select(w => w.Text)));
+
+            List<GroupWordsIQ> groups = DocumentIQ.GetGroupWords(text, null);
+            Assert.Equal(new[] { "Buyer", "buyer" }, groups.Select(g => g.Text).ToArray());
+            Assert.Equal(new[] { "shall pay", "the Seller" }, DocumentIQ.GetGroupWords(list.Concat(pattern).ToList(), null).Select(g => g.Text).ToArray());
+        }
+
+        [Fact]
+        public void J4_EditsKeepEveryIndexConsistent()
+        {
+            List<ParagraphIQ> paras;
+            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Zero.", "One here. Two here. Three.", "Four.", "Five.")), out paras);
+            List<ParagraphIQ> main = doc.StoriesParagraphs[StoryType.Main];
+            ParagraphIQ p1 = main[1];
+
+            doc.InsertWord(null, StoryType.Main, 1, 0, 1, 0);
+            AssertIndexes(p1);
+            p1.Sentences[0].DeleteWord(1);
+            AssertIndexes(p1);
+            doc.InsertWord(null, StoryType.Main, 1, 0, p1.Sentences[0].Words.Count - 1, 0);
+            AssertIndexes(p1);
+            doc.InsertSentence(StoryType.Main, 1, 1);
+            AssertIndexes(p1);
+
+            doc.InsertParagraph(StoryType.Main, 1);
+            main.ForEach(AssertIndexes);
+            doc.DeleteParagraph(StoryType.Main, 1);
+            main.ForEach(AssertIndexes);
+            doc.MoveParagraph(StoryType.Main, 0, 2);
+            Assert.Equal("Zero.", main[1].Text);
+            main.ForEach(AssertIndexes);
+
+            TextIQ fresh = new TextIQ(TestDocs.Package(TestDocs.Paragraphs("New text. And more.")), false, false, NumberingEngine.HashtableNumberingKeyWords, true, StoryType.Main);
+            fresh.SetParagraphIndex(0, StoryType.Main);
+            Assert.True(p1.TextIQ != fresh);
+            doc.ChangeParagraphTextIQ(p1, fresh, null);
+            Assert.Equal("New text.", p1.Sentences[0].Text);
+            main.ForEach(AssertIndexes);
+        }
+
+        static void AssertIndexes(ParagraphIQ p)
+        {
+            Assert.Same(p, p.Document.StoriesParagraphs[p.Position.StoryType][p.Position.ParagraphIndex]);
+            for (int s = 0; s < p.Sentences.Count; s++)
+            {
+                Assert.Equal(s, p.Sentences[s].Position.SentenceIndex);
+                Assert.Equal(p.Position.ParagraphIndex, p.Sentences[s].Position.ParagraphIndex);
+                for (int w = 0; w < p.Sentences[s].Words.Count; w++)
+                {
+                    Assert.Equal(w, p.Sentences[s].Words[w].Position.WordIndex);
+                    Assert.Equal(s, p.Sentences[s].Words[w].Position.SentenceIndex);
+                }
+            }
+        }
 }
 }
