@@ -508,6 +508,11 @@ namespace Symenex.IQ.Build
             if (_listAllWords.Count - 1 >= intWordIndex)
             {
                 returnValue = _listAllWords[intWordIndex].InsertCharacter(intCharacterIndex, character, stringSymbolCodeHex, font, fontColor, fontHighlight, fontEffect, fontStyle, fontUnderlineStyle, trackChanges,fieldCode);
+                // A word joins WordsTrimmed with its first character, by the rule of AddWord.
+                if (!_listAllWordsTrimmed.Contains(_listAllWords[intWordIndex]) && (_listAllWordsTrimmed.Count > 0 || !CharacterIQ.IsSpace(character)))
+                {
+                    _listAllWordsTrimmed.Add(_listAllWords[intWordIndex]);
+                }
             }
             return returnValue;
         }

@@ -121,6 +121,9 @@ namespace Symenex.IQ.Build.Tests
             DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Zero.", "One here. Two here. Three.", "Four.", "Five.")), out paras);
             List<ParagraphIQ> main = doc.StoriesParagraphs[StoryType.Main];
             ParagraphIQ p1 = main[1];
+            // Built by J2: a sentence's trimmed words leave out its leading space.
+            Assert.Equal(new[] { " ", "Two", " ", "here", "." }, p1.Sentences[1].Words.Select(w => w.Text).ToArray());
+            Assert.Equal(p1.Sentences[1].Words.Skip(1), p1.Sentences[1].WordsTrimmed);
 
             doc.InsertWord(null, StoryType.Main, 1, 0, 1, 0);
             AssertIndexes(p1);
