@@ -150,6 +150,87 @@ namespace Symenex.IQ.Build.Tests
             main.ForEach(AssertIndexes);
         }
 
+        [Fact]
+        public void J5_NavigatesAndClassifiesWordsInContext()
+        {
+            List<ParagraphIQ> paras;
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay. Then it ends.", "Next.")), out paras);
+            List<WordIQ> words = paras[0].Sentences[0].Words;
+            WordIQ the = words[0], buyer = words[2];
+
+            Assert.True(WordIQ.CheckIfFirstWord("t", 0, the, "f", "c"));
+            Assert.False(WordIQ.CheckIfFirstWord("t", 0, buyer, "f", "c"));
+            Assert.True(WordIQ.IsNumberingCandidate("2.1"));
+            Assert.False(WordIQ.IsNumberingCandidate("12"));
+            Assert.Same(buyer, the.NextWord.NextWord);
+            Assert.Same(the, buyer.PreviousWord.PreviousWord);
+
+            List<WordIQ> passed = new List<WordIQ>();
+            Assert.Equal("shall", DocumentIQ.SlideToWord(buyer, passed, eWordType.Content, 1, true).Text);
+            Assert.Equal("The Buyer shall pay.", DocumentIQ.GetTextForProcessing(buyer, eSideFilterRegexProcessingScope.Sentence));
+            Assert.Equal(" shall pay.", DocumentIQ.GetTextForProcessing(buyer, eSideFilterRegexProcessingScope.SentenceAfter));
+            Assert.Equal("The ", DocumentIQ.GetTextForProcessing(buyer, eSideFilterRegexProcessingScope.SentenceBefore));
+            Assert.StartsWith("The Buyer shall pay. Then it ends.", DocumentIQ.GetTextForProcessing(buyer, eSideFilterRegexProcessingScope.Paragraph));
+            Assert.True(DocumentIQ.CheckIfContains(DocumentIQ.GetWordsForProcessing(buyer, eSideFilterRegexProcessingScope.ParagraphAfter), "ends"));
+            Assert.False(DocumentIQ.CheckIfContains(DocumentIQ.GetWordsForProcessing(buyer, eSideFilterRegexProcessingScope.ParagraphBefore), "ends"));
+        }
+
+        [Fact]
+        public void J7_IdentifiesParagraphAndFindsItInChangedCopy()
+        {
+            List<GroupWordsIQ> found = Seller("The Buyer shall pay the Seller the agreed price within thirty days.", "End.");
+            string stored = ParagraphIdIQ.GetParagraphIdIQPositionedSerialized(found, found[0]);
+            List<ParagraphIdIQ> baseList = ParagraphIdIQ.GetParagraphIdIQPositioned(stored);
+            int idx;
+
+            Assert.True(ParagraphIdIQ.ValidateObject(Live(Seller("Other words first.", "The Buyer must pay the Seller the agreed price within thirty days.")), baseList, ParagraphIdIQ.eMatchOption.MatchQty, out idx));
+            Assert.Equal(0, idx);
+            Assert.False(ParagraphIdIQ.ValidateObject(Live(Seller("A different Seller clause about delivery of goods to the port.", "End.")), baseList, ParagraphIdIQ.eMatchOption.MatchQty, out idx));
+            Assert.Equal(-1, idx);
+        }
+
+        static List<GroupWordsIQ> Seller(params string[] texts)
+        {
+            List<ParagraphIQ> paras;
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs(texts)), out paras);
+            return DocumentIQ.GetGroupWords(DocumentIQ.ApplyFilters(paras, "Seller", eCompareType.NotNormalized), null);
+        }
+
+        static List<ParagraphIdIQ> Live(List<GroupWordsIQ> groups)
+        {
+            return groups.Select(g => g.FirstWord.Sentence.Paragraph.ParagraphId.CopyWithDetail(g)).ToList();
+        }
+
+        [Fact]
+        public void J8_InformationRequestReachesHandlerWithoutDispatcher()
+        {
+            List<ParagraphIQ> paras;
+            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Text.")), out paras);
+            doc.IQActionRequest += (sender, e) => { if (e.DocumentOperation == eDocumentOperation.GetText) e.Data = "host text"; };
+            IQEventArgs args = new IQEventArgs("doc", eDocumentObject.Paragraph, eDocumentOperation.GetText, null, null, null);
+
+            Assert.Same(args, doc.InformationRequest(args));
+            Assert.Equal("host text", args.Data);
+        }
+
+        [Fact]
+        public void ChangeParagraphTextIQ_RebuildsAnchoredNote()
+        {
+            List<ParagraphIQ> paras;
+            DocumentIQ doc = TestDocs.Model(Sample, out paras);
+            ParagraphIQ p1 = doc.StoriesParagraphs[StoryType.Main][1];
+            string edited = Sample.Replace("shall pay.", "must pay.");
+            TextIQ fresh = new TextIQ(edited, false, false, NumberingEngine.HashtableNumberingKeyWords);
+            fresh.SetParagraphIndex(1, StoryType.Main);
+
+            doc.ChangeParagraphTextIQ(p1, fresh, null);
+
+            Assert.StartsWith("The Buyer must pay.", p1.Sentences[0].Text);
+            Assert.Single(doc.StoriesParagraphs[StoryType.Footnote]);
+            Assert.Same(doc.StoriesParagraphs[StoryType.Footnote][0], doc.DictionaryParagraphId["6"]);
+            Assert.Equal(1, doc.DictionaryParagraphId["6"].Position.AnchorPosition.ParagraphIndex);
+        }
+
         static void AssertIndexes(ParagraphIQ p)
         {
             Assert.Same(p, p.Document.StoriesParagraphs[p.Position.StoryType][p.Position.ParagraphIndex]);
