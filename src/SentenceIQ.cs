@@ -477,16 +477,16 @@ namespace Symenex.IQ.Build
 
         /// <summary>
         /// Existing words are shifted up by one before the new word is inserted, so the new word
-        /// keeps intWordIndex and is not shifted itself. The new word is not subscribed to wordMove
-        /// and is not added to WordsTrimmed.
+        /// keeps intWordIndex and is not shifted itself. The new word is then subscribed to wordMove.
         /// </summary>
         public WordIQ InsertWord(int intWordIndex, int positionFromTheBeginningOfParagraph)
         {
-            if (intWordIndex < _listAllWords.Count - 1)
+            if (intWordIndex < _listAllWords.Count)
             {
                 wordMove.Invoke(intWordIndex, 1);
             }
             _listAllWords.Insert(intWordIndex, new WordIQ(this, intWordIndex, positionFromTheBeginningOfParagraph));
+            wordMove += new PositionMoveIndex(_listAllWords[intWordIndex].Position.WordIndexMove);
             return _listAllWords[intWordIndex];
         }
 
@@ -508,6 +508,11 @@ namespace Symenex.IQ.Build
             if (_listAllWords.Count - 1 >= intWordIndex)
             {
                 returnValue = _listAllWords[intWordIndex].InsertCharacter(intCharacterIndex, character, stringSymbolCodeHex, font, fontColor, fontHighlight, fontEffect, fontStyle, fontUnderlineStyle, trackChanges,fieldCode);
+                // A word joins WordsTrimmed with its first character, by the rule of AddWord.
+                if (!_listAllWordsTrimmed.Contains(_listAllWords[intWordIndex]) && (_listAllWordsTrimmed.Count > 0 || !CharacterIQ.IsSpace(character)))
+                {
+                    _listAllWordsTrimmed.Add(_listAllWords[intWordIndex]);
+                }
             }
             return returnValue;
         }
