@@ -41,7 +41,12 @@ namespace Symenex.IQ.Build
             get { return _positionSentence.ParagraphIndex; }
         }
 
-        public string Id { get; set; }
+        string _id;
+
+        /// <summary>
+        /// The word's id; unless set, its paragraph's id, as the readers compare it with paragraph ids
+        /// </summary>
+        public string Id { get { return _id ?? _positionSentence.ParagraphPosition.Id; } set { _id = value; } }
 
         public PositionStory StoryPosition
         {

@@ -15,11 +15,93 @@ namespace Symenex.IQ.Build.Tests
     /// </summary>
     public class ResultsTests
     {
+        /// <summary>
+        /// The run context from the shipped master store (a second default load in one process
+        /// misreads the user file's backslash name on Linux).
+        /// </summary>
+        static DataObjectIQ Data()
+        {
+            return new DataObjectIQ(TermDefinitionStorage.MASTER_DATA_STORAGE_FILE.FullName);
+        }
+
+        static List<WordIQ> Span(ParagraphIQ paragraph, string first, string last)
+        {
+            List<WordIQ> words = paragraph.WordsAll;
+            int start = words.FindIndex(w => w.Text == first);
+            return words.GetRange(start, words.FindIndex(start, w => w.Text == last) - start + 1);
+        }
+
+        [Fact]
+        public void J19_RegistersDefinedTermsAndFindsTheirDefinition()
+        {
+            List<ParagraphIQ> p;
+            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("\u201cPurchase Price\u201d means the sum of 5 dollars.", "The Purchase Price shall be paid.")), out p);
+            DataObjectIQ data = Data();
+            List<List<string>> requests = new List<List<string>>();
+            doc.IQActionRequest += (sender, e) => requests.Add(new List<string>((List<string>)e.Data));
+
+            DescriptionIQ d = data.GetRunDescriptions(eDescriptionType.Term)[0];
+            GroupWordsIQ def = new GroupWordsIQ(Span(p[0], "Purchase", "Price"), eGroupWordsIQType.Other, null) { Identifier = ProcessHelpers.TERM_INLINE };
+            GroupWordsIQ use = new GroupWordsIQ(Span(p[1], "Purchase", "Price"), eGroupWordsIQType.Other, null);
+            GroupWordsIQ off = new GroupWordsIQ(Span(p[1], "shall", "shall"), eGroupWordsIQType.Other, null);
+            bool dup = true, dupUse = true, dupOff = true;
+            Assert.Same(def, d.AddDefinitionLock(def, ref dup));
+            Assert.False(dup);
+            d.AddDefinitionInstance(def, ref dup, use, ref dupUse);
+            d.AddDefinitionInstanceOff(def, ref dup, off, ref dupOff);
+            Assert.True(dup);
+            Assert.False(dupUse || dupOff);
+            Assert.Same(use, d.Instances[def][use]);
+            Assert.Same(off, d.InstancesOff[def][off]);
+            Assert.Same(d.Instances[def], data.GetDescriptions(eDescriptionType.Term, false)[def]);
+            Assert.Empty(data.GetDescriptions(eDescriptionType.Term, true));
+
+            ProcessHelpers.FindDefinitionsForDefinedTerms(new List<GroupWordsIQ> { def });
+            Assert.Equal("\u201cPurchase Price\u201d means the sum of 5 dollars.", def.TextAll);
+
+            d.RemoveDefinition(def);
+            Assert.Empty(d.Instances);
+            Assert.Equal(3, requests.Count);
+            Assert.Equal(p[0].Position.Id, requests[2].Single());
+        }
+
+        [Fact]
+        public void J20_DetectsPersonNamesUnderTheNamesHeading()
+        {
+            List<ParagraphIQ> paragraphs;
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Mr John Smith shall sign.", "Jane Doe agrees.")), out paragraphs);
+            SortedList<string, List<GroupWordsIQ>> sided = new SortedList<string, List<GroupWordsIQ>>();
+            foreach (ParagraphIQ paragraph in paragraphs)
+            {
+                CommonFunctions.DetectName(paragraph.WordsAll, sided, "Names", null);
+            }
+            Assert.Equal(new[] { "Names" }, sided.Keys);
+            Assert.Equal(new[] { "Mr John Smith", "Jane Doe" }, sided["Names"].Select(g => g.Text));
+        }
+
         [Fact]
         public void J23_DiscoversPluginsInTheProgramFolderAndRunsThem()
         {
             Assert.Contains(typeof(ResultsTests).Assembly.Location, new ReflectionHelper().LoadAssemblies().Select(a => a.Location));
-            foreach (Assembly a in new ReflectionHelper().LoadAssemblies()) a.GetTypes();
+            List<ParagraphIQ> paragraphs;
+            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay.")), out paragraphs);
+            DataObjectIQ data = Data();
+            ResultsProbeFilter.Log.Clear();
+
+            Filters filters = new Filters("host", doc, "tmp");
+            ResultsProbeFilter filter = (ResultsProbeFilter)filters.FilteringObjects["ResultsTests.T"];
+            Assert.Same(doc, filter.DocumentIQ);
+            Assert.Equal("host", filter.Document);
+            Dictionary<string, DataResultDated> cache = new Dictionary<string, DataResultDated>();
+            DataResult result = filters.CreateDataResult(cache, "ResultsTests.T", "Probe", null);
+            Assert.Same(result, cache["ResultsTests.T"].DataResultData);
+
+            data.SetRunData(DataObjectIQ.RD_LIST_PARAGRAPHS_TO_PROCESS, paragraphs);
+            PreProcess preProcess = new PreProcess("tmp");
+            preProcess.Process(cache, filters.FilteringObjects, doc, data, "host", null);
+            preProcess.Process(cache, filters.FilteringObjects, doc, data, "host", null);
+            filters.Process(cache, doc, data, null);
+            Assert.Equal(new[] { "ResultsTests.P:host:tmp:1", "ResultsTests.Q:host:tmp:1", "T:Probe" }, ResultsProbeFilter.Log);
         }
     }
 
