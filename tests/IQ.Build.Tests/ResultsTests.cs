@@ -80,6 +80,63 @@ namespace Symenex.IQ.Build.Tests
         }
 
         [Fact]
+        public void J21_HoldsPhrasesTheirOverlapOrderAndTheResultsTree()
+        {
+            List<ParagraphIQ> p;
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay the Seller.", "The Seller shall deliver.")), out p);
+            GroupWordsIQ a = new GroupWordsIQ(Span(p[0], "Buyer", "pay"), eGroupWordsIQType.Other, null);
+            GroupWordsIQ b = new GroupWordsIQ(Span(p[0], "shall", "shall"), eGroupWordsIQType.Other, null);
+            GroupWordsIQ c = new GroupWordsIQ(Span(p[0], "pay", "Seller"), eGroupWordsIQType.Other, null);
+            GroupWordsIQ e = new GroupWordsIQ(Span(p[1], "Seller", "deliver"), eGroupWordsIQType.Other, null);
+            Assert.Equal("pay the Seller", c.Text);
+            Assert.Equal(new[] { 1, 0, 2 }, new[] { e.Position1, e.Position2, e.Position3 });
+            Assert.Equal(GroupWordsIQ.eGroupWordIntersection.Includes, GroupWordsIQ.GetGroupWordIntersection(a, b));
+            Assert.Equal(GroupWordsIQ.eGroupWordIntersection.Included, GroupWordsIQ.GetGroupWordIntersection(b, a));
+            Assert.Equal(GroupWordsIQ.eGroupWordIntersection.IntersectsRight, GroupWordsIQ.GetGroupWordIntersection(a, c));
+            Assert.Equal(GroupWordsIQ.eGroupWordIntersection.IntersectsLeft, GroupWordsIQ.GetGroupWordIntersection(c, a));
+            Assert.Equal(GroupWordsIQ.eGroupWordIntersection.Excludes, GroupWordsIQ.GetGroupWordIntersection(a, e));
+            Assert.Equal(GroupWordsIQ.eGroupWordIntersection.Equal, GroupWordsIQ.GetGroupWordIntersection(a, new GroupWordsIQ(a.Words, eGroupWordsIQType.Other, null)));
+            List<GroupWordsIQ> sorted = new List<GroupWordsIQ> { b, e, c, a };
+            sorted.Sort();
+            Assert.Equal(new[] { a, c, e, b }, sorted);
+
+            GroupWordsIQ parent = new GroupWordsIQ("Seller", "Seller", Dispatcher.CurrentDispatcher);
+            parent.AddGroupWordsIQ(c);
+            parent.AddGroupWordsIQ(e);
+            parent.AddGroupWordsIQ(new GroupWordsIQ(e.Words, eGroupWordsIQType.Other, null));
+            Assert.Equal(new[] { c, e }, parent.ChildrenWatch);
+            Assert.Same(parent, e.Parent);
+            parent.RunReset_ExistsInCurrentResults(new System.Collections.Hashtable { { p[1].Position.Id, true } });
+            Assert.False(e.ExistsInCurrentResult);
+            Assert.False(parent.RunReleaseFromGui_BasedOn_ExistsInCurrentResults());
+            Assert.Equal(new[] { c }, parent.ChildrenWatch);
+            Assert.Equal(new[] { c }, parent.Children.Keys);
+
+            DataResult result = new DataResult("Probe", Dispatcher.CurrentDispatcher);
+            result.Results.Add(parent, parent);
+            DataObjectIQ data = Data();
+            data.SetRunData(DataObjectIQ.RD_LIST_PARAGRAPHS_TO_PROCESS, new List<ParagraphIQ> { p[0] });
+            result.RunReset_ExistsInCurrentResults(data);
+            result.RunReleaseFromGui_BasedOn_ExistsInCurrentResults();
+            Assert.Empty(result.Results);
+        }
+
+        [Fact]
+        public void J22_RendersRunsAndNeighbourPreviews()
+        {
+            Assert.Equal("<w:r><w:t>a&lt;b</w:t></w:r>", GroupWordsIQ.GetWordMLRuns("a<b"));
+            List<ParagraphIQ> p;
+            TestDocs.Model(DocumentModelTests.Sample, out p);
+            GroupWordsIQ buyer = new GroupWordsIQ(Span(p[1], "Buyer", "Buyer"), eGroupWordsIQType.Other, null);
+            Assert.Equal("<w:r><w:t>Buyer</w:t></w:r>", buyer.RunsWordML);
+            Assert.Equal("<w:r><w:rPr><w:b/><w:u w:val=\"none\"/></w:rPr><w:t>Buyer</w:t></w:r>", GroupWordsIQ.GetWordMLRuns(buyer.Runs));
+            PhraseWithNeighbors phrase = PhraseWithNeighbors.Find(buyer, -1);
+            Assert.Equal("The ", phrase.GetWordsBeforeText());
+            Assert.Equal(" shall pay", phrase.GetWordsAfterText());
+            Assert.Equal("The Buyer shall pay", new string(phrase.GetCharacters().Select(ch => ch.Character).ToArray()));
+        }
+
+        [Fact]
         public void J23_DiscoversPluginsInTheProgramFolderAndRunsThem()
         {
             Assert.Contains(typeof(ResultsTests).Assembly.Location, new ReflectionHelper().LoadAssemblies().Select(a => a.Location));
