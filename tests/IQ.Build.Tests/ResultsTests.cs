@@ -160,6 +160,73 @@ namespace Symenex.IQ.Build.Tests
             filters.Process(cache, doc, data, null);
             Assert.Equal(new[] { "ResultsTests.P:host:tmp:1", "ResultsTests.Q:host:tmp:1", "T:Probe" }, ResultsProbeFilter.Log);
         }
+
+        [Fact]
+        public void PluginRuns_FollowRunScopesCyclesAndAbort()
+        {
+            List<ParagraphIQ> paragraphs;
+            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay.")), out paragraphs);
+            DataObjectIQ data = Data();
+            Filters filters = new Filters(null, doc, "tmp");
+            Dictionary<string, DataResultDated> cache = new Dictionary<string, DataResultDated>();
+            DataResult result = filters.CreateDataResult(cache, "ResultsTests.T", "Probe", null);
+            Assert.Null(filters.CreateDataResult(cache, "ResultsTests.T", "Probe", null));
+            DataResult unknown = filters.CreateDataResult(cache, "Nope", "X", null);
+            Assert.Equal("Unknown Nope - X", unknown.Header);
+            Assert.False(cache.ContainsKey("Nope"));
+            ResultsProbeFilter.Log.Clear();
+
+            // After the first load, nothing runs without paragraphs to process.
+            result.FirstLoad = false;
+            PreProcess preProcess = new PreProcess("tmp") { EnforceDoNotReload = true };
+            preProcess.Process(cache, filters.FilteringObjects, doc, data, null, null);
+            filters.Process(cache, doc, data, null);
+            Assert.Empty(ResultsProbeFilter.Log);
+
+            // A DoNotReload pre-processor is marked as run without running; a new cycle runs P again.
+            data.SetRunData(DataObjectIQ.RD_LIST_PARAGRAPHS_TO_PROCESS, paragraphs);
+            preProcess.Process(cache, filters.FilteringObjects, doc, data, null, null);
+            preProcess.ResetCycle();
+            preProcess.Process(cache, filters.FilteringObjects, doc, data, null, null);
+            Assert.Equal(new[] { "ResultsTests.P::tmp:1", "ResultsTests.P::tmp:1" }, ResultsProbeFilter.Log);
+
+            // A DoNotReload filter whose result holds groups is not run again; an emptied one is.
+            ResultsProbeFilter.Log.Clear();
+            ResultsProbeFilter.Scope = eRunScope.DoNotReload;
+            try
+            {
+                GroupWordsIQ held = new GroupWordsIQ("x", "x", null);
+                result.Results.Add(held, held);
+                filters.Process(cache, doc, data, null);
+                Assert.Empty(ResultsProbeFilter.Log);
+                result.Results.Clear();
+                ProcessHelpers.Abort = true;
+                filters.Process(cache, doc, data, null);
+                preProcess.ResetCycle();
+                preProcess.Process(cache, filters.FilteringObjects, doc, data, null, null);
+                Assert.Empty(ResultsProbeFilter.Log);
+                ProcessHelpers.Abort = false;
+                filters.Process(cache, doc, data, null);
+                Assert.Equal(new[] { "T:Probe" }, ResultsProbeFilter.Log);
+            }
+            finally
+            {
+                ResultsProbeFilter.Scope = eRunScope.ChangedParagraphs;
+                ProcessHelpers.Abort = false;
+            }
+        }
+
+        [Fact]
+        public void Names_StayInTheirParagraphAndStopAtACommaOrAnUnknownWord()
+        {
+            List<ParagraphIQ> p;
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("It was signed by Mary", "Smith, John agrees with Jane Doe and Robert Brown.")), out p);
+            SortedList<string, List<GroupWordsIQ>> sided = new SortedList<string, List<GroupWordsIQ>>();
+            CommonFunctions.DetectName(p[0].WordsAll.Concat(p[1].WordsAll).ToList(), sided, "Names", null);
+            Assert.Equal(new[] { "Robert Brown", "Jane Doe" }, sided["Names"].Select(g => g.Text));
+            Assert.Null(CommonFunctions.DetectName(Span(p[1], "John", "John")[0], CommonFunctions.eNameDetectionSlideDirection.Backward, CommonFunctions.eNamePart.FirstName_M | CommonFunctions.eNamePart.LastName, null));
+            Assert.Equal("Robert Brown", CommonFunctions.DetectName(Span(p[1], "Robert", "Robert")[0], CommonFunctions.eNameDetectionSlideDirection.Forward, CommonFunctions.eNamePart.FirstName_M | CommonFunctions.eNamePart.LastName, null).Text);
+        }
     }
 
     /// <summary>
