@@ -227,6 +227,18 @@ namespace Symenex.IQ.Build.Tests
             Assert.Null(CommonFunctions.DetectName(Span(p[1], "John", "John")[0], CommonFunctions.eNameDetectionSlideDirection.Backward, CommonFunctions.eNamePart.FirstName_M | CommonFunctions.eNamePart.LastName, null));
             Assert.Equal("Robert Brown", CommonFunctions.DetectName(Span(p[1], "Robert", "Robert")[0], CommonFunctions.eNameDetectionSlideDirection.Forward, CommonFunctions.eNamePart.FirstName_M | CommonFunctions.eNamePart.LastName, null).Text);
         }
+
+        [Fact]
+        public void Runs_SymbolsTakeTheirOwnRunAndPreviewsStopAtTheParagraph()
+        {
+            List<ParagraphIQ> p;
+            TestDocs.Model(TestDocs.Package("<w:p><w:r><w:t xml:space=\"preserve\">Tick </w:t></w:r><w:r><w:sym w:font=\"Wingdings\" w:char=\"F0FC\"/></w:r><w:r><w:rPr><w:i/></w:rPr><w:t xml:space=\"preserve\"> done</w:t></w:r></w:p>" + TestDocs.Paragraphs("Next one.")), out p);
+            GroupWordsIQ all = new GroupWordsIQ(p[0].WordsAll.Where(w => w.WordType != eWordType.Control).ToList(), eGroupWordsIQType.Other, null);
+            Assert.Equal("<w:r><w:rPr><w:u w:val=\"none\"/></w:rPr><w:t xml:space=\"preserve\">Tick </w:t></w:r><w:r><w:rPr><w:u w:val=\"none\"/></w:rPr><w:sym w:font=\"Wingdings\" w:char=\"F0FC\"/></w:r><w:r><w:rPr><w:i/><w:u w:val=\"none\"/></w:rPr><w:t xml:space=\"preserve\"> done</w:t></w:r>", all.RunsWordML);
+            PhraseWithNeighbors atEnd = PhraseWithNeighbors.Find(new GroupWordsIQ(Span(p[0], "done", "done"), eGroupWordsIQType.Other, null), -1);
+            PhraseWithNeighbors atStart = PhraseWithNeighbors.Find(new GroupWordsIQ(Span(p[1], "Next", "Next"), eGroupWordsIQType.Other, null), 1);
+            Assert.Equal(new[] { "Tick \uF0FC ", "", "", " one" }, new[] { atEnd.GetWordsBeforeText(), atEnd.GetWordsAfterText(), atStart.GetWordsBeforeText(), atStart.GetWordsAfterText() });
+        }
     }
 
     /// <summary>
