@@ -323,12 +323,12 @@ namespace Symenex.IQ.Build
                         {
                             StringBuilder stringBuilder = new StringBuilder();
                             int intCountParagraphs = 0;
-                            // Example: term paragraphs at 10 and 13 give a gap of 3, which is
-                            // capped to 2. The last term, with no next one, gives a gap of 0 and
-                            // also takes 2.
+                            // Example: term paragraphs at 10 and 13 leave 2 paragraphs between
+                            // them, within the cap of 2. The last term, with no next one, gives 0
+                            // and also takes 2.
                             if (paragraphsWithDefinitions.Count > (intParagraphIndex + 1))
                             {
-                                intCountParagraphs = paragraphsWithDefinitions[intParagraphIndex + 1] - paragraphsWithDefinitions[intParagraphIndex];
+                                intCountParagraphs = paragraphsWithDefinitions[intParagraphIndex + 1] - paragraphsWithDefinitions[intParagraphIndex] - 1;
                             }
                             if (intCountParagraphs > MAX_COUNT_OF_PARAGRAPHS_TO_DEFINITION || intCountParagraphs == 0)
                             {

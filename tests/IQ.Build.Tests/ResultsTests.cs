@@ -66,6 +66,20 @@ namespace Symenex.IQ.Build.Tests
         }
 
         [Fact]
+        public void Definitions_ComeFromTheNextCellOrTheParagraphsAfterAColon()
+        {
+            List<ParagraphIQ> p;
+            string cell = "<w:tc><w:p><w:r><w:t>{0}</w:t></w:r></w:p></w:tc>";
+            TestDocs.Model(TestDocs.Package("<w:tbl><w:tr>" + string.Format(cell, "Price") + string.Format(cell, "The sum paid.") + "</w:tr></w:tbl>" + TestDocs.Paragraphs("Seller:", "The person selling.", "Buyer:", "", "The person buying.")), out p);
+            DescriptionIQ d = Data().GetRunDescriptions(eDescriptionType.Term)[0];
+            GroupWordsIQ price = new GroupWordsIQ(Span(p[0], "Price", "Price"), eGroupWordsIQType.Other, null) { Identifier = ProcessHelpers.TERM_TABLE, ParentDescription = d };
+            GroupWordsIQ seller = new GroupWordsIQ(Span(p[3], "Seller", "Seller"), eGroupWordsIQType.Other, null) { Identifier = ProcessHelpers.TERM_INLINE, ParentDescription = d };
+            GroupWordsIQ buyer = new GroupWordsIQ(Span(p[5], "Buyer", "Buyer"), eGroupWordsIQType.Other, null) { Identifier = ProcessHelpers.TERM_INLINE, ParentDescription = d };
+            ProcessHelpers.FindDefinitionsForDefinedTerms(new List<GroupWordsIQ> { price, seller, buyer });
+            Assert.Equal(new[] { "The sum paid.", "The person selling.", "The person buying." }, new[] { price.TextAll, seller.TextAll, buyer.TextAll });
+        }
+
+        [Fact]
         public void J20_DetectsPersonNamesUnderTheNamesHeading()
         {
             List<ParagraphIQ> paragraphs;
