@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using Symenex.IQ.Build.Numbering;
 
 namespace Symenex.IQ.Build.Tests
@@ -12,6 +13,9 @@ namespace Symenex.IQ.Build.Tests
     {
         static bool _settingsReady;
 
+        [DllImport("libc")]
+        static extern int symlink(string target, string linkPath);
+
         /// <summary>
         /// Points APPDATA at a fresh folder of this run before DataObjectIQ is first touched.
         /// </summary>
@@ -21,6 +25,14 @@ namespace Symenex.IQ.Build.Tests
             string folder = Path.Combine(Path.GetTempPath(), "iqbuild-tests-" + Guid.NewGuid().ToString("N"), "app");
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("APPDATA", folder);
+            if (Path.DirectorySeparatorChar == '/')
+            {
+                // FileInfo and WriteXml keep the backslashes of %APPDATA%\Symenex\EESettings.xml in
+                // the file name, but DataSet.ReadXml(string) resolves it as a URI, turning them into
+                // folders: link the folder path to the file so reads and writes meet.
+                Directory.CreateDirectory(Path.Combine(folder, "Symenex"));
+                symlink(folder + @"\Symenex\EESettings.xml", Path.Combine(folder, "Symenex", "EESettings.xml"));
+            }
             _settingsReady = true;
         }
 
