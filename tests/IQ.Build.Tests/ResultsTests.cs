@@ -15,15 +15,6 @@ namespace Symenex.IQ.Build.Tests
     /// </summary>
     public class ResultsTests
     {
-        /// <summary>
-        /// The run context from the shipped master store (a second default load in one process
-        /// misreads the user file's backslash name on Linux).
-        /// </summary>
-        static DataObjectIQ Data()
-        {
-            return new DataObjectIQ(TermDefinitionStorage.MASTER_DATA_STORAGE_FILE.FullName);
-        }
-
         static List<WordIQ> Span(ParagraphIQ paragraph, string first, string last)
         {
             List<WordIQ> words = paragraph.WordsAll;
@@ -36,7 +27,7 @@ namespace Symenex.IQ.Build.Tests
         {
             List<ParagraphIQ> p;
             DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("\u201cPurchase Price\u201d means the sum of 5 dollars.", "The Purchase Price shall be paid.")), out p);
-            DataObjectIQ data = Data();
+            DataObjectIQ data = new DataObjectIQ();
             List<List<string>> requests = new List<List<string>>();
             doc.IQActionRequest += (sender, e) => requests.Add(new List<string>((List<string>)e.Data));
 
@@ -71,7 +62,7 @@ namespace Symenex.IQ.Build.Tests
             List<ParagraphIQ> p;
             string cell = "<w:tc><w:p><w:r><w:t>{0}</w:t></w:r></w:p></w:tc>";
             TestDocs.Model(TestDocs.Package("<w:tbl><w:tr>" + string.Format(cell, "Price") + string.Format(cell, "The sum paid.") + "</w:tr></w:tbl>" + TestDocs.Paragraphs("Seller:", "The person selling.", "Buyer:", "", "The person buying.")), out p);
-            DescriptionIQ d = Data().GetRunDescriptions(eDescriptionType.Term)[0];
+            DescriptionIQ d = new DataObjectIQ().GetRunDescriptions(eDescriptionType.Term)[0];
             GroupWordsIQ price = new GroupWordsIQ(Span(p[0], "Price", "Price"), eGroupWordsIQType.Other, null) { Identifier = ProcessHelpers.TERM_TABLE, ParentDescription = d };
             GroupWordsIQ seller = new GroupWordsIQ(Span(p[3], "Seller", "Seller"), eGroupWordsIQType.Other, null) { Identifier = ProcessHelpers.TERM_INLINE, ParentDescription = d };
             GroupWordsIQ buyer = new GroupWordsIQ(Span(p[5], "Buyer", "Buyer"), eGroupWordsIQType.Other, null) { Identifier = ProcessHelpers.TERM_INLINE, ParentDescription = d };
@@ -128,7 +119,7 @@ namespace Symenex.IQ.Build.Tests
 
             DataResult result = new DataResult("Probe", Dispatcher.CurrentDispatcher);
             result.Results.Add(parent, parent);
-            DataObjectIQ data = Data();
+            DataObjectIQ data = new DataObjectIQ();
             data.SetRunData(DataObjectIQ.RD_LIST_PARAGRAPHS_TO_PROCESS, new List<ParagraphIQ> { p[0] });
             result.RunReset_ExistsInCurrentResults(data);
             result.RunReleaseFromGui_BasedOn_ExistsInCurrentResults();
@@ -156,7 +147,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Contains(typeof(ResultsTests).Assembly.Location, new ReflectionHelper().LoadAssemblies().Select(a => a.Location));
             List<ParagraphIQ> paragraphs;
             DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay.")), out paragraphs);
-            DataObjectIQ data = Data();
+            DataObjectIQ data = new DataObjectIQ();
             ResultsProbeFilter.Log.Clear();
 
             Filters filters = new Filters("host", doc, "tmp");
@@ -180,7 +171,7 @@ namespace Symenex.IQ.Build.Tests
         {
             List<ParagraphIQ> paragraphs;
             DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay.")), out paragraphs);
-            DataObjectIQ data = Data();
+            DataObjectIQ data = new DataObjectIQ();
             Filters filters = new Filters(null, doc, "tmp");
             Dictionary<string, DataResultDated> cache = new Dictionary<string, DataResultDated>();
             DataResult result = filters.CreateDataResult(cache, "ResultsTests.T", "Probe", null);
