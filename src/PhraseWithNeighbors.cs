@@ -214,8 +214,8 @@ namespace Symenex.IQ.Build
 
         /// <summary>
         /// Words are added going backwards until the measured width reaches allowedWidth. The last
-        /// word, the one that crossed the limit, is then dropped unless it is the only word. The
-        /// list is reversed into reading order.
+        /// word, if it crossed the limit, is then dropped unless it is the only word. The list is
+        /// reversed into reading order.
         /// </summary>
         private static IEnumerable<WordIQ> GetWordsListBeforePhraseByWidth(GroupWordsIQ groupWordsIQ, double allowedWidth, Font font)
         {
@@ -240,7 +240,7 @@ namespace Symenex.IQ.Build
                 combinedWordsWidth = TextRenderer.MeasureText(stringBuilder.ToString(), font).Width;
             }
 
-            if (addedWordsList.Count > 1)
+            if (addedWordsList.Count > 1 && combinedWordsWidth >= allowedWidth)
             {
                 addedWordsList.RemoveAt(addedWordsList.Count - 1);
             }

@@ -139,6 +139,11 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("The ", phrase.GetWordsBeforeText());
             Assert.Equal(" shall pay", phrase.GetWordsAfterText());
             Assert.Equal("The Buyer shall pay", new string(phrase.GetCharacters().Select(ch => ch.Character).ToArray()));
+            // TextRenderer needs a display: the tests run under Xvfb.
+            GroupWordsIQ pay = new GroupWordsIQ(Span(p[1], "pay", "pay"), eGroupWordsIQType.Other, null);
+            System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
+            Assert.Equal(" ", PhraseWithNeighbors.FindByAllowedTextWidth(pay, -1, 1, font).GetWordsBeforeText());
+            Assert.Equal("The Buyer shall ", PhraseWithNeighbors.FindByAllowedTextWidth(pay, -1, 1000, font).GetWordsBeforeText());
         }
 
         [Fact]
