@@ -140,7 +140,7 @@ namespace Symenex.IQ.Build.Tests
         {
             TestDocs.UseSettings();
             Assert.Equal(".,-[{(]})/\\\"!;:\t'", new string(IncompleteItemMarkerParser.ExclusionList));
-            Assert.Equal("\u2022?\u0095", new string(IncompleteItemMarkerParser.InclusionList));
+            Assert.Equal("\u2022?\u0095*\u25CF", new string(IncompleteItemMarkerParser.InclusionList));
 
             // "[____]": brackets excluded, a uniform middle of no excluded characters
             Assert.True(IncompleteItemMarkerParser.FirstAndLastCharacterAreExcludedCharacters("[____]"));
@@ -148,16 +148,13 @@ namespace Symenex.IQ.Build.Tests
             Assert.True(IncompleteItemMarkerParser.CharactersInBetweenAreTheSame("[____]"));
             // "$____": a sign followed by underscores only
             Assert.True(IncompleteItemMarkerParser.AllCharactersAfterTheFirstOneAreEitherUnderscoresOrSpaces("$____"));
-            // "[•]" by the inclusion character; "[*]" and "[●]" are three-character bracketed marks,
-            // their middles not in the shipped inclusion list
+            // "[•]", "[*]", "[●]": bracketed marks around an inclusion character
             foreach (string mark in new[] { "[\u2022]", "[*]", "[\u25CF]" })
             {
                 Assert.True(IncompleteItemMarkerParser.FirstAndLastCharacterAreExcludedCharacters(mark));
                 Assert.True(IncompleteItemMarkerParser.ThereAreMoreThanTwoCharacters(mark));
-                Assert.False(IncompleteItemMarkerParser.ThereAreExcludedCharacters(mark.Substring(1, 1)));
+                Assert.True(IncompleteItemMarkerParser.InclusionCharacter(mark[1]));
             }
-            Assert.True(IncompleteItemMarkerParser.InclusionCharacter('\u2022'));
-            Assert.False(IncompleteItemMarkerParser.InclusionCharacter('*') || IncompleteItemMarkerParser.InclusionCharacter('\u25CF'));
         }
 
         [Fact]
