@@ -17,7 +17,7 @@ namespace Symenex.IQ.Build.Tests
         static extern int symlink(string target, string linkPath);
 
         /// <summary>
-        /// Points APPDATA at a fresh folder of this run before DataObjectIQ is first touched.
+        /// Points APPDATA at a fresh folder of this run before DataObjectIQ is first touched, then loads it.
         /// </summary>
         public static void UseSettings()
         {
@@ -34,6 +34,8 @@ namespace Symenex.IQ.Build.Tests
                 symlink(folder + @"\Symenex\EESettings.xml", Path.Combine(folder, "Symenex", "EESettings.xml"));
             }
             _settingsReady = true;
+            // Starts the loader and waits for it, so the process never ends while it writes its cache.
+            DataObjectIQ.GetData(DataObjectIQ.PD_SYMENEX_DATA_LOADED);
         }
 
         public static string Data(string name)
