@@ -13,8 +13,11 @@ static class Program
     {
         string baseDir = AppDomain.CurrentDomain.BaseDirectory;
         string path = args.Length > 0 ? args[0] : Path.Combine(baseDir, "sample.xml");
-        Directory.CreateDirectory(Path.Combine(baseDir, "appdata"));
-        Environment.SetEnvironmentVariable("APPDATA", Path.Combine(baseDir, "appdata"));
+        // A fresh settings folder each run: off Windows the library's %APPDATA%\Symenex\ paths keep their
+        // backslashes in a file name, which a later run's DataSet.ReadXml would not find.
+        string appData = Path.Combine(Path.GetTempPath(), "iqbuild-example-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(appData);
+        Environment.SetEnvironmentVariable("APPDATA", appData);
 
         DataObjectIQ data = new DataObjectIQ();
         TextIQ text = new TextIQ(File.ReadAllText(path), false, false, NumberingEngine.HashtableNumberingKeyWords);
