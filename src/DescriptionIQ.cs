@@ -901,7 +901,7 @@ namespace Symenex.IQ.Build
                         }
                     }
                     
-                    groupWordIQInstance.StateChanged -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
+                    groupWordIQInstance.StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
                 }
             }
             // Remove InstancesOff
@@ -939,7 +939,7 @@ namespace Symenex.IQ.Build
                         }
                     }
 
-                    groupWordIQInstance.StateChanged -= new IQ_ActionRequest(groupWordsDefinitionInstanceOff_StateChangedDelete);
+                    groupWordIQInstance.StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinitionInstanceOff_StateChangedDelete);
                 }
             }
 
@@ -1048,7 +1048,7 @@ namespace Symenex.IQ.Build
                         if (kvp.Value.ContainsKey(groupWordsInstance))
                         {
                             GroupWordsIQ groupWordsIQ = kvp.Key;
-                            kvp.Value[groupWordsInstance].StateChanged -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
+                            kvp.Value[groupWordsInstance].StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
                             Hashtable hashtableParagraphs = null;
                             if (this._dataObject != null)
                             {
@@ -1112,7 +1112,7 @@ namespace Symenex.IQ.Build
                         {
                             GroupWordsIQ groupWordsIQ = kvp.Key;
                             GroupWordsIQ groupWordsIQInstance = kvp.Value[groupWordsInstance];
-                            groupWordsIQInstance.StateChanged -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
+                            groupWordsIQInstance.StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
                             Hashtable hashtableParagraphs = null;
                             if (this._dataObject != null)
                             {
@@ -1188,7 +1188,7 @@ namespace Symenex.IQ.Build
                     {
                         if (kvp.Value.ContainsKey(groupWordsInstance))
                         {
-                            kvp.Value[groupWordsInstance].StateChanged -= new IQ_ActionRequest(groupWordsDefinitionInstanceOff_StateChangedDelete);
+                            kvp.Value[groupWordsInstance].StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinitionInstanceOff_StateChangedDelete);
                             if (groupWordsInstance.Words != null)
                             {
                                 for (int i = 0; i < groupWordsInstance.Words.Count; i++)
@@ -1322,7 +1322,7 @@ namespace Symenex.IQ.Build
             foreach (KeyValuePair<GroupWordsIQ, Dictionary<GroupWordsIQ, GroupWordsIQ>> kvp in dictionary)
             {
                 this.ClearDictionary(kvp.Value);
-                kvp.Key.StateChanged -= new IQ_ActionRequest(groupWordsDefinition_StateChangedDelete);
+                kvp.Key.StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinition_StateChangedDelete);
                 kvp.Key.Dispose();
             }
             dictionary.Clear();
@@ -1355,8 +1355,8 @@ namespace Symenex.IQ.Build
             {   
                 // Both usage handlers are detached, because the same map type holds usages and
                 // excluded usages.
-                kvp.Value.StateChanged -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
-                kvp.Value.StateChanged -= new IQ_ActionRequest(groupWordsDefinitionInstanceOff_StateChangedDelete);
+                kvp.Value.StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinitionInstance_StateChangedDelete);
+                kvp.Value.StateChangedDelete -= new IQ_ActionRequest(groupWordsDefinitionInstanceOff_StateChangedDelete);
                 kvp.Value.Dispose();
                 kvp.Key.Dispose();
             }
