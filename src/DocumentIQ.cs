@@ -3482,14 +3482,12 @@ namespace Symenex.IQ.Build
             List<ParagraphIQ> listParagraphsIQ = this.InsertTextIQ(paragraph, textIQ, listAnchoredParagraphIDs, dictionaryAnchorTrap, dispatcher);
 
             // Anchored paragraphs are rebuilt after the host text, because they need the host
-            // characters recorded in the anchor trap.
+            // characters recorded in the anchor trap. One insert from the first anchored paragraph
+            // runs to the end of the text, so it rebuilds every one of them and gives their ids back in order.
             if (dictionaryAnchorTrap.Count > 0)
             {
-                foreach (KeyValuePair<int, CharacterIQ> keyValuePair in dictionaryAnchorTrap)
-                {
-                    textIQ.SetParagraphIndex(keyValuePair.Key);
-                    listParagraphsIQ.AddRange(this.InsertTextIQ(null, textIQ, listAnchoredParagraphIDs, dictionaryAnchorTrap, dispatcher));
-                }
+                textIQ.SetParagraphIndex(dictionaryAnchorTrap.Keys.Min());
+                listParagraphsIQ.AddRange(this.InsertTextIQ(null, textIQ, listAnchoredParagraphIDs, dictionaryAnchorTrap, dispatcher));
             }
 
             return listParagraphsIQ;

@@ -214,21 +214,23 @@ namespace Symenex.IQ.Build.Tests
         }
 
         [Fact]
-        public void ChangeParagraphTextIQ_RebuildsAnchoredNote()
+        public void ChangeParagraphTextIQ_RebuildsAnchoredNotes()
         {
+            string twoNotes = Sample.Replace("<w:r><w:footnoteReference w:id=\"1\"/></w:r>", "<w:r><w:footnoteReference w:id=\"1\"/></w:r><w:r><w:footnoteReference w:id=\"2\"/></w:r>")
+                .Replace("</w:footnote></w:footnotes>", "</w:footnote><w:footnote w:id=\"2\"><w:p><w:r><w:footnoteRef/></w:r><w:r><w:t xml:space=\"preserve\"> Second.</w:t></w:r></w:p></w:footnote></w:footnotes>");
             List<ParagraphIQ> paras;
-            DocumentIQ doc = TestDocs.Model(Sample, out paras);
+            DocumentIQ doc = TestDocs.Model(twoNotes, out paras);
             ParagraphIQ p1 = doc.StoriesParagraphs[StoryType.Main][1];
-            string edited = Sample.Replace("shall pay.", "must pay.");
-            TextIQ fresh = new TextIQ(edited, false, false, NumberingEngine.HashtableNumberingKeyWords);
+            TextIQ fresh = new TextIQ(twoNotes.Replace("shall pay.", "must pay."), false, false, NumberingEngine.HashtableNumberingKeyWords);
             fresh.SetParagraphIndex(1, StoryType.Main);
 
             doc.ChangeParagraphTextIQ(p1, fresh, null);
 
             Assert.StartsWith("The Buyer must pay.", p1.Sentences[0].Text);
-            Assert.Single(doc.StoriesParagraphs[StoryType.Footnote]);
+            Assert.Equal(2, doc.StoriesParagraphs[StoryType.Footnote].Count);
             Assert.Same(doc.StoriesParagraphs[StoryType.Footnote][0], doc.DictionaryParagraphId["6"]);
-            Assert.Equal(1, doc.DictionaryParagraphId["6"].Position.AnchorPosition.ParagraphIndex);
+            Assert.EndsWith("Second.", doc.DictionaryParagraphId["7"].Text);
+            Assert.Equal(1, doc.DictionaryParagraphId["7"].Position.AnchorPosition.ParagraphIndex);
         }
 
         static void AssertIndexes(ParagraphIQ p)
