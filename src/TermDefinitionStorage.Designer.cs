@@ -475,13 +475,13 @@ namespace Symenex.IQ.Build
 		#endregion
 
 		#region StandardPhrase, PhraseReference, ReferencedDocuments (one Value each)
-		public class StandardPhraseDataTable : StorageDataTable<StandardPhraseRow>
+		public abstract class ValueDataTable<TRow> : StorageDataTable<TRow> where TRow : DataRow
 		{
 			internal DataColumn columnValue;
 
-			public StandardPhraseDataTable() : base("StandardPhrase") { }
+			protected ValueDataTable(string tableName) : base(tableName) { }
 
-			internal StandardPhraseDataTable(DataTable table) : base(table) { }
+			protected ValueDataTable(DataTable table) : base(table) { }
 
 			protected override void InitClass()
 			{
@@ -492,6 +492,21 @@ namespace Symenex.IQ.Build
 			{
 				this.columnValue = base.Columns["Value"];
 			}
+		}
+
+		// A missing value reads as an empty string.
+		public abstract class ValueRow : DataRow
+		{
+			internal ValueRow(DataRowBuilder rb) : base(rb) { }
+
+			public string Value { get { return this["Value"] as string ?? string.Empty; } }
+		}
+
+		public class StandardPhraseDataTable : ValueDataTable<StandardPhraseRow>
+		{
+			public StandardPhraseDataTable() : base("StandardPhrase") { }
+
+			internal StandardPhraseDataTable(DataTable table) : base(table) { }
 
 			protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
 			{
@@ -499,35 +514,16 @@ namespace Symenex.IQ.Build
 			}
 		}
 
-		public class StandardPhraseRow : DataRow
+		public class StandardPhraseRow : ValueRow
 		{
-			private readonly StandardPhraseDataTable table;
-
-			internal StandardPhraseRow(DataRowBuilder rb) : base(rb)
-			{
-				this.table = (StandardPhraseDataTable)this.Table;
-			}
-
-			public string Value { get { return this[this.table.columnValue] as string ?? string.Empty; } }
+			internal StandardPhraseRow(DataRowBuilder rb) : base(rb) { }
 		}
 
-		public class PhraseReferenceDataTable : StorageDataTable<PhraseReferenceRow>
+		public class PhraseReferenceDataTable : ValueDataTable<PhraseReferenceRow>
 		{
-			internal DataColumn columnValue;
-
 			public PhraseReferenceDataTable() : base("PhraseReference") { }
 
 			internal PhraseReferenceDataTable(DataTable table) : base(table) { }
-
-			protected override void InitClass()
-			{
-				this.columnValue = this.AddColumn("Value", typeof(string));
-			}
-
-			internal override void InitVars()
-			{
-				this.columnValue = base.Columns["Value"];
-			}
 
 			protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
 			{
@@ -535,35 +531,16 @@ namespace Symenex.IQ.Build
 			}
 		}
 
-		public class PhraseReferenceRow : DataRow
+		public class PhraseReferenceRow : ValueRow
 		{
-			private readonly PhraseReferenceDataTable table;
-
-			internal PhraseReferenceRow(DataRowBuilder rb) : base(rb)
-			{
-				this.table = (PhraseReferenceDataTable)this.Table;
-			}
-
-			public string Value { get { return this[this.table.columnValue] as string ?? string.Empty; } }
+			internal PhraseReferenceRow(DataRowBuilder rb) : base(rb) { }
 		}
 
-		public class ReferencedDocumentsDataTable : StorageDataTable<ReferencedDocumentsRow>
+		public class ReferencedDocumentsDataTable : ValueDataTable<ReferencedDocumentsRow>
 		{
-			internal DataColumn columnValue;
-
 			public ReferencedDocumentsDataTable() : base("ReferencedDocuments") { }
 
 			internal ReferencedDocumentsDataTable(DataTable table) : base(table) { }
-
-			protected override void InitClass()
-			{
-				this.columnValue = this.AddColumn("Value", typeof(string));
-			}
-
-			internal override void InitVars()
-			{
-				this.columnValue = base.Columns["Value"];
-			}
 
 			protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
 			{
@@ -571,16 +548,9 @@ namespace Symenex.IQ.Build
 			}
 		}
 
-		public class ReferencedDocumentsRow : DataRow
+		public class ReferencedDocumentsRow : ValueRow
 		{
-			private readonly ReferencedDocumentsDataTable table;
-
-			internal ReferencedDocumentsRow(DataRowBuilder rb) : base(rb)
-			{
-				this.table = (ReferencedDocumentsDataTable)this.Table;
-			}
-
-			public string Value { get { return this[this.table.columnValue] as string ?? string.Empty; } }
+			internal ReferencedDocumentsRow(DataRowBuilder rb) : base(rb) { }
 		}
 		#endregion
 
