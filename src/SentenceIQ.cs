@@ -509,7 +509,7 @@ namespace Symenex.IQ.Build
             {
                 returnValue = _listAllWords[intWordIndex].InsertCharacter(intCharacterIndex, character, stringSymbolCodeHex, font, fontColor, fontHighlight, fontEffect, fontStyle, fontUnderlineStyle, trackChanges,fieldCode);
                 // A word joins WordsTrimmed with its first character, by the rule of AddWord.
-                if (!_listAllWordsTrimmed.Contains(_listAllWords[intWordIndex]) && (_listAllWordsTrimmed.Count > 0 || !CharacterIQ.IsSpace(character)))
+                if (_listAllWords[intWordIndex].CharactersList.Count == 1 && (_listAllWordsTrimmed.Count > 0 || !CharacterIQ.IsSpace(character)))
                 {
                     _listAllWordsTrimmed.Add(_listAllWords[intWordIndex]);
                 }
