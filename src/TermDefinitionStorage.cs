@@ -31,7 +31,7 @@ namespace Symenex.IQ.Build
 		{
 			get
 			{
-				string strPath = Environment.ExpandEnvironmentVariables(@"%APPDATA%\Symenex\EESettingsConverted.txt");
+				string strPath = Environment.ExpandEnvironmentVariables(Path.Combine("%APPDATA%", "Symenex", "EESettingsConverted.txt"));
 				return new FileInfo(strPath);
             }
         }
@@ -42,7 +42,7 @@ namespace Symenex.IQ.Build
 			{
 				if (_userDataStorageFile == null)
 				{
-					string strPath = Environment.ExpandEnvironmentVariables(@"%APPDATA%\Symenex\EESettings.xml");
+					string strPath = Environment.ExpandEnvironmentVariables(Path.Combine("%APPDATA%", "Symenex", "EESettings.xml"));
 					_userDataStorageFile = new FileInfo(strPath);
 				}
 				_userDataStorageFile.Refresh();

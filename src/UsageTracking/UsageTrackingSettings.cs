@@ -19,7 +19,7 @@ namespace Symenex.IQ.Build.UsageTracking
             // CodeBase is turned into a local path so that a file URI works; the marker file is
             // looked for next to the executing assembly.
             var currentAssemblyPath = Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
-            var disableFilePath = currentAssemblyPath + @"\DisableUsageHistory.txt";
+            var disableFilePath = Path.Combine(currentAssemblyPath, "DisableUsageHistory.txt");
             return File.Exists(disableFilePath);
         }
     }

@@ -20,7 +20,8 @@ namespace Symenex.IQ.Build.Tests
             TestDocs.UseSettings();
             DataObjectIQ data = new DataObjectIQ();
 
-            Assert.True(TermDefinitionStorage.USER_DATA_STORAGE_FILE.Exists);
+            Assert.True(File.Exists(Path.Combine(Environment.GetEnvironmentVariable("APPDATA"), "Symenex", "EESettings.xml")));
+            Assert.Equal(4, new DataObjectIQ().GetRunDescriptions(eDescriptionType.Term).Count);
             List<DescriptionIQ> terms = data.GetRunDescriptions(eDescriptionType.Term);
             Assert.Equal(new[] { "“|” means", "(the \"|\")", "(\"|\")", "|" }, terms.Select(d => d.PatternPrefix + "|" + d.PatternSuffix));
             Assert.Equal(eDescriptionSubType.Table, terms.Last().DescriptionSubtype);
@@ -39,6 +40,7 @@ namespace Symenex.IQ.Build.Tests
         public void J18_PropertyChangeSurvivesSaveAndReload()
         {
             TestDocs.UseSettings();
+            File.Delete(TermDefinitionStorage.USER_DATA_STORAGE_FILE.FullName);
             TermDefinitionStorage storage = TermDefinitionStorage.LoadFromDisk();
             Assert.Equal("false", storage.GetProperty("EnableLogging", "false"));
             storage.SetProperty("EnableLogging", "true");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.InteropServices;
 using Symenex.IQ.Build.Numbering;
 
 namespace Symenex.IQ.Build.Tests
@@ -13,9 +12,6 @@ namespace Symenex.IQ.Build.Tests
     {
         static bool _settingsReady;
 
-        [DllImport("libc")]
-        static extern int symlink(string target, string linkPath);
-
         /// <summary>
         /// Points APPDATA at a fresh folder of this run before DataObjectIQ is first touched, then loads it.
         /// </summary>
@@ -25,14 +21,6 @@ namespace Symenex.IQ.Build.Tests
             string folder = Path.Combine(Path.GetTempPath(), "iqbuild-tests-" + Guid.NewGuid().ToString("N"), "app");
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("APPDATA", folder);
-            if (Path.DirectorySeparatorChar == '/')
-            {
-                // FileInfo and WriteXml keep the backslashes of %APPDATA%\Symenex\EESettings.xml in
-                // the file name, but DataSet.ReadXml(string) resolves it as a URI, turning them into
-                // folders: link the folder path to the file so reads and writes meet.
-                Directory.CreateDirectory(Path.Combine(folder, "Symenex"));
-                symlink(folder + @"\Symenex\EESettings.xml", Path.Combine(folder, "Symenex", "EESettings.xml"));
-            }
             _settingsReady = true;
             // Starts the loader and waits for it, so the process never ends while it writes its cache.
             DataObjectIQ.GetData(DataObjectIQ.PD_SYMENEX_DATA_LOADED);

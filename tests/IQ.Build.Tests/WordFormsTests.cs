@@ -208,6 +208,15 @@ namespace Symenex.IQ.Build.Tests
             settings.Save();
             Assert.Equal(new[] { "<w:r><w:t>.</w:t></w:r>", added.Marker }, LoadMarkers(file).IncompleteItems.Select(i => i.Marker));
             File.Delete(file);
+
+            TermDefinitionStorage.LoadFromDisk();
+            var user = new SettingsFactory(new AdapterFactory()).CreateIncompleteItemsSettings();
+            Assert.Equal(2, user.IncompleteItems.Count);
+            user.Add(added);
+            user.Save();
+            user.Delete(added);
+            user.Save();
+            Assert.DoesNotContain(new SettingsFactory(new AdapterFactory()).CreateIncompleteItemsSettings().IncompleteItems, i => i.Id == added.Id);
         }
 
         [Fact]
@@ -218,9 +227,8 @@ namespace Symenex.IQ.Build.Tests
             IUsageTrackingSettings settings = container.Resolve<IUsageTrackingSettings>();
             Assert.IsType<UsageTrackingSettings>(settings);
 
-            // The file the code names: the assembly folder + "\DisableUsageHistory.txt" (on Linux, one file name).
             string folder = Path.GetDirectoryName(new Uri(typeof(UsageTrackingSettings).Assembly.CodeBase).LocalPath);
-            string disableFile = folder + @"\DisableUsageHistory.txt";
+            string disableFile = Path.Combine(folder, "DisableUsageHistory.txt");
             File.Delete(disableFile);
             Assert.True(settings.IsUsageTrackingEnabled());
             File.WriteAllText(disableFile, "");

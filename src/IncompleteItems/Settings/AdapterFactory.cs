@@ -1,3 +1,4 @@
+using System.IO;
 using Symenex.IQ.Build.IncompleteItems.Settings.Interfaces;
 
 namespace Symenex.IQ.Build.IncompleteItems.Settings
@@ -17,14 +18,14 @@ namespace Symenex.IQ.Build.IncompleteItems.Settings
         }
 
         /// <summary>
-        /// With no arguments, the default user data storage file is used, as directory plus "\"
-        /// plus file name.
+        /// With no arguments, the default user data storage file is used, as directory joined with
+        /// file name.
         /// </summary>
-        public AdapterFactory() : this(string.Format("{0}\\{1}", TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name)) { }
+        public AdapterFactory() : this(Path.Combine(TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name)) { }
         /// <summary>
         /// A data set passed in here is used as it is and never re-read from the file.
         /// </summary>
-        public AdapterFactory(TermDefinitionStorage ds) : this(string.Format("{0}\\{1}", TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name))
+        public AdapterFactory(TermDefinitionStorage ds) : this(Path.Combine(TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name))
         {
             _dataset = ds;
         }

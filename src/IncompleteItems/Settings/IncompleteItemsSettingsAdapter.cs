@@ -146,9 +146,6 @@ namespace Symenex.IQ.Build.IncompleteItems.Settings
                     originalDataSet.Merge(changes);
                 }
                 originalDataSet.WriteXml(DataFile);
-                // Only the local copy is reassigned, so IncompleteItemsDataSet itself is not
-                // accepted and keeps its pending changes after Save.
-                dataSet = originalDataSet;
                 dataSet.AcceptChanges();
             }
         }
