@@ -13,8 +13,8 @@ static class Program
     {
         string baseDir = AppDomain.CurrentDomain.BaseDirectory;
         string path = args.Length > 0 ? args[0] : Path.Combine(baseDir, "sample.xml");
-        // A fresh settings folder each run: off Windows the library's %APPDATA%\Symenex\ paths keep their
-        // backslashes in a file name, which a later run's DataSet.ReadXml would not find.
+        // A fresh settings folder each run (off Windows no APPDATA is set): the user's settings in
+        // %APPDATA%/Symenex/ start from the shipped master.
         string appData = Path.Combine(Path.GetTempPath(), "iqbuild-example-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(appData);
         Environment.SetEnvironmentVariable("APPDATA", appData);
