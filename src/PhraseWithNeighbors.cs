@@ -308,9 +308,9 @@ namespace Symenex.IQ.Build
         private static IEnumerable<CharacterIQ> GetCharactersFromTheGroup(GroupWordsIQ groupWordsIQ)
         {
             var word = groupWordsIQ.FirstWord;
-            // Walks from FirstWord up to and including LastWord; LastWord must follow FirstWord or
-            // the loop never meets its stop word.
-            while (!word.Equals(groupWordsIQ.LastWord.NextWord))
+            // Walks from FirstWord up to and including LastWord, or to the story's end when
+            // LastWord is its last word; LastWord must follow FirstWord or the walk runs to that end.
+            while (word != null && !word.Equals(groupWordsIQ.LastWord.NextWord))
             {
                 foreach (var character in word.CharactersList)
                 {

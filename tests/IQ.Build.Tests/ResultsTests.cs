@@ -144,6 +144,8 @@ namespace Symenex.IQ.Build.Tests
             System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
             Assert.Equal(" ", PhraseWithNeighbors.FindByAllowedTextWidth(pay, -1, 1, font).GetWordsBeforeText());
             Assert.Equal("The Buyer shall ", PhraseWithNeighbors.FindByAllowedTextWidth(pay, -1, 1000, font).GetWordsBeforeText());
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Signed by the Tenant")), out p);
+            Assert.Equal("Signed by the Tenant\r", new string(PhraseWithNeighbors.Find(new GroupWordsIQ(Span(p[0], "Tenant", "\r"), eGroupWordsIQType.Other, null), -1).GetCharacters().Select(ch => ch.Character).ToArray()));
         }
 
         [Fact]
