@@ -1182,6 +1182,7 @@ namespace Symenex.IQ.Build
                         if (paragraphIndex != _listAllWords[i].Position.ParagraphIndex)
                         {
                             paragraphIndex = _listAllWords[i].Position.ParagraphIndex;
+                            sentenceIndex = _listAllWords[i].Position.SentenceIndex;
                             groupsBySentenceList.Add(groupWordsIQ);
                             groupWordsIQ = new GroupWordsIQ(_listAllWords[i], _groupType, _uiDispatcher);
                         }

@@ -88,7 +88,7 @@ namespace Symenex.IQ.Build.Tests
         public void J21_HoldsPhrasesTheirOverlapOrderAndTheResultsTree()
         {
             List<ParagraphIQ> p;
-            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay the Seller.", "The Seller shall deliver.")), out p);
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay the Seller.", "The Seller shall deliver. Rent is due.")), out p);
             GroupWordsIQ a = new GroupWordsIQ(Span(p[0], "Buyer", "pay"), eGroupWordsIQType.Other, null);
             GroupWordsIQ b = new GroupWordsIQ(Span(p[0], "shall", "shall"), eGroupWordsIQType.Other, null);
             GroupWordsIQ c = new GroupWordsIQ(Span(p[0], "pay", "Seller"), eGroupWordsIQType.Other, null);
@@ -104,6 +104,7 @@ namespace Symenex.IQ.Build.Tests
             List<GroupWordsIQ> sorted = new List<GroupWordsIQ> { b, e, c, a };
             sorted.Sort();
             Assert.Equal(new[] { a, c, e, b }, sorted);
+            Assert.Equal(new[] { "Buyer", "Rent is due" }, new GroupWordsIQ(Span(p[0], "Buyer", "Buyer").Concat(Span(p[1], "Rent", "due")).ToList(), eGroupWordsIQType.Other, null).GroupsBySentence.Select(g => g.Text));
 
             GroupWordsIQ parent = new GroupWordsIQ("Seller", "Seller", Dispatcher.CurrentDispatcher);
             parent.AddGroupWordsIQ(c);
