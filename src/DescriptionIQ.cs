@@ -962,10 +962,9 @@ namespace Symenex.IQ.Build
 
                 List<string> _listDoc = new List<string>();
 
-                // The walk collects distinct position Ids from FirstWord up to LastWord, but
-                // LastWord itself is not included. It stops early at the first word without a
-                // position. For a one-word definition the list is empty.
-                for (WordIQ _wrd = groupWordIQDefinition.FirstWord; _wrd != null && _wrd != groupWordIQDefinition.LastWord; _wrd = _wrd.NextWord)
+                // The walk collects distinct position Ids from FirstWord up to and including
+                // LastWord. It stops early at the first word without a position.
+                for (WordIQ _wrd = groupWordIQDefinition.FirstWord; _wrd != null; _wrd = _wrd == groupWordIQDefinition.LastWord ? null : _wrd.NextWord)
                 {
                     PositionWord _refPositionWord = _wrd.Position;
                     if (_refPositionWord == null)

@@ -26,7 +26,7 @@ namespace Symenex.IQ.Build.Tests
         public void J19_RegistersDefinedTermsAndFindsTheirDefinition()
         {
             List<ParagraphIQ> p;
-            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("\u201cPurchase Price\u201d means the sum of 5 dollars.", "The Purchase Price shall be paid.")), out p);
+            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("\u201cPurchase Price\u201d means the sum of 5 dollars.", "The Purchase Price shall be paid.", "\u201cGoods\u201d means the items sold.")), out p);
             DataObjectIQ data = new DataObjectIQ();
             List<List<string>> requests = new List<List<string>>();
             doc.IQActionRequest += (sender, e) => requests.Add(new List<string>((List<string>)e.Data));
@@ -54,6 +54,10 @@ namespace Symenex.IQ.Build.Tests
             Assert.Empty(d.Instances);
             Assert.Equal(3, requests.Count);
             Assert.Equal(p[0].Position.Id, requests[2].Single());
+            string goodsId = p[2].Position.Id;
+            d.AddDefinitionLock(new GroupWordsIQ(Span(p[2], "Goods", "Goods"), eGroupWordsIQType.TermDefinition, null), ref dup);
+            doc.DeleteParagraph(StoryType.Main, 2);
+            Assert.Equal(goodsId, requests.Last().Single());
         }
 
         [Fact]
