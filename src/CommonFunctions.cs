@@ -153,7 +153,8 @@ namespace Symenex.IQ.Build
                         boolLastName = true;
                     }
 
-                bool boolDetected = false;
+                // A lone first name is accepted when no last names are looked up.
+                bool boolDetected = boolFirstNameM && hashtableLastNames.Count == 0;
 
                 if (boolFirstNameM)
                 {

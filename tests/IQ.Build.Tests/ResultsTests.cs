@@ -86,6 +86,7 @@ namespace Symenex.IQ.Build.Tests
             }
             Assert.Equal(new[] { "Names" }, sided.Keys);
             Assert.Equal(new[] { "Mr John Smith", "Jane Doe" }, sided["Names"].Select(g => g.Text));
+            Assert.Equal("John", CommonFunctions.DetectName(Span(paragraphs[0], "John", "John")[0], CommonFunctions.eNameDetectionSlideDirection.Forward, CommonFunctions.eNamePart.FirstName_M, null).Text);
         }
 
         [Fact]
