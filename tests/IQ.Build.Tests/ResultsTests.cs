@@ -26,7 +26,7 @@ namespace Symenex.IQ.Build.Tests
         public void J19_RegistersDefinedTermsAndFindsTheirDefinition()
         {
             List<ParagraphIQ> p;
-            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("\u201cPurchase Price\u201d means the sum of 5 dollars.", "The Purchase Price shall be paid.")), out p);
+            DocumentIQ doc = TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("\u201cPurchase Price\u201d means the sum of 5 dollars.", "The Purchase Price shall be paid.", "\u201cGoods\u201d means the items sold.")), out p);
             DataObjectIQ data = new DataObjectIQ();
             List<List<string>> requests = new List<List<string>>();
             doc.IQActionRequest += (sender, e) => requests.Add(new List<string>((List<string>)e.Data));
@@ -54,6 +54,10 @@ namespace Symenex.IQ.Build.Tests
             Assert.Empty(d.Instances);
             Assert.Equal(3, requests.Count);
             Assert.Equal(p[0].Position.Id, requests[2].Single());
+            string goodsId = p[2].Position.Id;
+            d.AddDefinitionLock(new GroupWordsIQ(Span(p[2], "Goods", "Goods"), eGroupWordsIQType.TermDefinition, null), ref dup);
+            doc.DeleteParagraph(StoryType.Main, 2);
+            Assert.Equal(goodsId, requests.Last().Single());
         }
 
         [Fact]
@@ -82,13 +86,14 @@ namespace Symenex.IQ.Build.Tests
             }
             Assert.Equal(new[] { "Names" }, sided.Keys);
             Assert.Equal(new[] { "Mr John Smith", "Jane Doe" }, sided["Names"].Select(g => g.Text));
+            Assert.Equal("John", CommonFunctions.DetectName(Span(paragraphs[0], "John", "John")[0], CommonFunctions.eNameDetectionSlideDirection.Forward, CommonFunctions.eNamePart.FirstName_M, null).Text);
         }
 
         [Fact]
         public void J21_HoldsPhrasesTheirOverlapOrderAndTheResultsTree()
         {
             List<ParagraphIQ> p;
-            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay the Seller.", "The Seller shall deliver.")), out p);
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("The Buyer shall pay the Seller.", "The Seller shall deliver. Rent is due.")), out p);
             GroupWordsIQ a = new GroupWordsIQ(Span(p[0], "Buyer", "pay"), eGroupWordsIQType.Other, null);
             GroupWordsIQ b = new GroupWordsIQ(Span(p[0], "shall", "shall"), eGroupWordsIQType.Other, null);
             GroupWordsIQ c = new GroupWordsIQ(Span(p[0], "pay", "Seller"), eGroupWordsIQType.Other, null);
@@ -104,6 +109,7 @@ namespace Symenex.IQ.Build.Tests
             List<GroupWordsIQ> sorted = new List<GroupWordsIQ> { b, e, c, a };
             sorted.Sort();
             Assert.Equal(new[] { a, c, e, b }, sorted);
+            Assert.Equal(new[] { "Buyer", "Rent is due" }, new GroupWordsIQ(Span(p[0], "Buyer", "Buyer").Concat(Span(p[1], "Rent", "due")).ToList(), eGroupWordsIQType.Other, null).GroupsBySentence.Select(g => g.Text));
 
             GroupWordsIQ parent = new GroupWordsIQ("Seller", "Seller", Dispatcher.CurrentDispatcher);
             parent.AddGroupWordsIQ(c);
@@ -144,6 +150,8 @@ namespace Symenex.IQ.Build.Tests
             System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
             Assert.Equal(" ", PhraseWithNeighbors.FindByAllowedTextWidth(pay, -1, 1, font).GetWordsBeforeText());
             Assert.Equal("The Buyer shall ", PhraseWithNeighbors.FindByAllowedTextWidth(pay, -1, 1000, font).GetWordsBeforeText());
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Signed by the Tenant")), out p);
+            Assert.Equal("Signed by the Tenant\r", new string(PhraseWithNeighbors.Find(new GroupWordsIQ(Span(p[0], "Tenant", "\r"), eGroupWordsIQType.Other, null), -1).GetCharacters().Select(ch => ch.Character).ToArray()));
         }
 
         [Fact]
