@@ -710,15 +710,13 @@ namespace Symenex.IQ.Build.Numbering
                     fontIQ = GetFont(style.Font);
                 }
 
-                // The first pass re-checks the current style before moving to its parent, so the
-                // last ancestor's Font is never checked inside the loop.
                 while ((fontIQ == null) && (!string.IsNullOrEmpty(style.BasedOn)) && (_styles.ContainsKey(style.BasedOn)))
                 {
+                    style = _styles[style.BasedOn];
                     if (style.Font != null)
                     {
                         fontIQ = GetFont(style.Font);
                     }
-                    style = _styles[style.BasedOn];
                 }
             }
 
@@ -782,11 +780,11 @@ namespace Symenex.IQ.Build.Numbering
                 // Color ends the walk. When none has one, the default colour is used.
                 while ((string.IsNullOrEmpty(color)) && (!string.IsNullOrEmpty(style.BasedOn)) && (_styles.ContainsKey(style.BasedOn)))
                 {
+                    style = _styles[style.BasedOn];
                     if (style.Color != null)
                     {
                         color = GetFontColor(style.Color);
                     }
-                    style = _styles[style.BasedOn];
                 }
             }
             if (string.IsNullOrEmpty(color))
@@ -819,11 +817,11 @@ namespace Symenex.IQ.Build.Numbering
 
                 while ((string.IsNullOrEmpty(color)) && (!string.IsNullOrEmpty(style.BasedOn)) && (_styles.ContainsKey(style.BasedOn)))
                 {
+                    style = _styles[style.BasedOn];
                     if (!string.IsNullOrEmpty(style.Highlight))
                     {
                         color = style.Highlight;
                     }
-                    style = _styles[style.BasedOn];
                 }
             }
 
@@ -855,14 +853,11 @@ namespace Symenex.IQ.Build.Numbering
                     && (!string.IsNullOrEmpty(style.BasedOn)) 
                     && (_styles.ContainsKey(style.BasedOn)))
                 {
-                    // The first pass of this loop re-reads the style that was already checked
-                    // above the loop. The BasedOn parent is only examined on the next pass, so the
-                    // last style in the chain never has its own IndLeft read inside the loop.
+                    style = _styles[style.BasedOn];
                     if (!string.IsNullOrEmpty(style.IndLeft))
                     {
                         Single.TryParse(style.IndLeft, out indent);
                     }
-                    style = _styles[style.BasedOn];
                 }
             }
 
@@ -897,6 +892,7 @@ namespace Symenex.IQ.Build.Numbering
                     && (!string.IsNullOrEmpty(style.BasedOn))
                     && (_styles.ContainsKey(style.BasedOn)))
                 {
+                    style = _styles[style.BasedOn];
                     if (!string.IsNullOrEmpty(style.FirstLine))
                     {
                         Single.TryParse(style.FirstLine, out firstLine);
@@ -904,7 +900,6 @@ namespace Symenex.IQ.Build.Numbering
                         // value parses to 0.
                         break;
                     }
-                    style = _styles[style.BasedOn];
                 }
             }
 
@@ -937,12 +932,12 @@ namespace Symenex.IQ.Build.Numbering
                     && (!string.IsNullOrEmpty(style.BasedOn))
                     && (_styles.ContainsKey(style.BasedOn)))
                 {
+                    style = _styles[style.BasedOn];
                     if (!string.IsNullOrEmpty(style.IndHanging))
                     {
                         Single.TryParse(style.IndHanging, out indHanging);
                         break;
                     }
-                    style = _styles[style.BasedOn];
                 }
             }
 
@@ -972,11 +967,11 @@ namespace Symenex.IQ.Build.Numbering
                     && (!string.IsNullOrEmpty(style.BasedOn))
                     && (_styles.ContainsKey(style.BasedOn)))
                 {
+                    style = _styles[style.BasedOn];
                     if (!string.IsNullOrEmpty(style.Justification))
                     {
                         justification = (eJustfication)Enum.Parse(typeof(eJustfication), style.Justification, true);
                     }
-                    style = _styles[style.BasedOn];
                 }
             }
 

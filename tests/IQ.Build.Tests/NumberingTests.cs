@@ -22,7 +22,9 @@ namespace Symenex.IQ.Build.Tests
 
         const string Styles =
             "<w:style w:type=\"paragraph\" w:styleId=\"Heading1\"><w:basedOn w:val=\"Normal\"/><w:pPr><w:jc w:val=\"center\"/></w:pPr><w:rPr><w:b/></w:rPr></w:style>" +
-            "<w:style w:type=\"paragraph\" w:styleId=\"ListHeading\"><w:basedOn w:val=\"Heading1\"/><w:pPr><w:numPr><w:numId w:val=\"2\"/></w:numPr></w:pPr></w:style>";
+            "<w:style w:type=\"paragraph\" w:styleId=\"ListHeading\"><w:basedOn w:val=\"Heading1\"/><w:pPr><w:numPr><w:numId w:val=\"2\"/></w:numPr></w:pPr></w:style>" +
+            "<w:style w:type=\"paragraph\" w:styleId=\"Boxed\"><w:pPr><w:jc w:val=\"center\"/></w:pPr></w:style>" +
+            "<w:style w:type=\"paragraph\" w:styleId=\"Note\"><w:basedOn w:val=\"Boxed\"/></w:style>";
 
         static string Item(int numId, int ilvl, string text)
         {
@@ -67,6 +69,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(eJustfication.Center, f.GetJustification("Heading1", NumberingFactory.eStyleType.paragraph));
             Assert.Equal(eJustfication.Center, f.GetJustification("ListHeading", NumberingFactory.eStyleType.paragraph));
             Assert.Equal(eFontStyle.Bold, f.GetFontStyle("ListHeading", NumberingFactory.eStyleType.paragraph));
+            Assert.Equal(eJustfication.Center, f.GetJustification("Note", NumberingFactory.eStyleType.paragraph));
             Assert.Equal("2", f.GetNumIdByStyleId("ListHeading"));
             Assert.Equal("0", f.GetLevelByStyleId("ListHeading"));
             Assert.Equal("1", f.GetListIdByStyleId("ListHeading"));
