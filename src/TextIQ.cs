@@ -3005,7 +3005,7 @@ namespace Symenex.IQ.Build
                                     resultStyle.Font = TextIQ.GetFont(xmlReader);
                                     break;
                                 case "w:color":
-                                    resultStyle.Color = new ColorIQ(xmlReader.GetAttribute("w:val"), xmlReader.GetAttribute("w:themeColor"), xmlReader.GetAttribute("w:themeTint"), xmlReader.GetAttribute("w:themeShadow"));
+                                    resultStyle.Color = new ColorIQ(xmlReader.GetAttribute("w:val"), xmlReader.GetAttribute("w:themeColor"), xmlReader.GetAttribute("w:themeTint"), xmlReader.GetAttribute("w:themeShade"));
                                     break;
                                 case "w:highlight":
                                     resultStyle.Highlight = ColorsHelper.ConvertST_HighlightColorToSimilarWdColorIndex(xmlReader.GetAttribute("w:val"));

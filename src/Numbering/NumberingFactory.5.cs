@@ -742,6 +742,10 @@ namespace Symenex.IQ.Build.Numbering
         private FontIQ GetFont(FontIQ font)
         {
             FontIQ fontIQ = new FontIQ();
+            fontIQ.Ascii = font.AsciiTheme == FontIQ.EFontClassificationTheme.Unknown ? font.Ascii : GetFontNameFromTheme(font.AsciiTheme);
+            fontIQ.HAnsi = font.HAnsiTheme == FontIQ.EFontClassificationTheme.Unknown ? font.HAnsi : GetFontNameFromTheme(font.HAnsiTheme);
+            fontIQ.EastAsia = font.EastAsiaTheme == FontIQ.EFontClassificationTheme.Unknown ? font.EastAsia : GetFontNameFromTheme(font.EastAsiaTheme);
+            fontIQ.CS = font.CSTheme == FontIQ.EFontClassificationTheme.Unknown ? font.CS : GetFontNameFromTheme(font.CSTheme);
             return fontIQ;
         }
 
@@ -760,9 +764,20 @@ namespace Symenex.IQ.Build.Numbering
             return string.Empty;
         }
 
-        private string GetFontNameFromTheme(FontIQ font)
+        /// <summary>
+        /// The typeface of the theme's major or minor font: "latin" for Ascii and HAnsi, "ea" for
+        /// EastAsia, "cs" for Bidi. Null when the theme has none.
+        /// </summary>
+        private string GetFontNameFromTheme(FontIQ.EFontClassificationTheme fontTheme)
         {
-            return string.Empty;
+            EFontRange fontRange = fontTheme < FontIQ.EFontClassificationTheme.MinorEastAsia ? EFontRange.Major : EFontRange.Minor;
+            string name = fontTheme.ToString().EndsWith("EastAsia") ? "ea" : fontTheme.ToString().EndsWith("Bidi") ? "cs" : "latin";
+            ThemeFontIQ themeFont;
+            if (_theme == null || !_theme.Fonts.ContainsKey(fontRange) || !_theme.Fonts[fontRange].TryGetValue(name, out themeFont))
+            {
+                return null;
+            }
+            return themeFont.Typeface;
         }
 
         public string GetFontColor(string stringStyleId, eStyleType styleType)
@@ -776,8 +791,8 @@ namespace Symenex.IQ.Build.Numbering
                     color = GetFontColor(style.Color);
                 }
 
-                // GetFontColor always returns a non-empty value, so any style in the chain with a
-                // Color ends the walk. When none has one, the default colour is used.
+                // A Color that gives nothing usable ("") lets the walk go on to the parent. When
+                // none gives one, the default colour is used.
                 while ((string.IsNullOrEmpty(color)) && (!string.IsNullOrEmpty(style.BasedOn)) && (_styles.ContainsKey(style.BasedOn)))
                 {
                     style = _styles[style.BasedOn];
@@ -799,9 +814,39 @@ namespace Symenex.IQ.Build.Numbering
             return "808DA0";
         }
 
+        /// <summary>
+        /// Val when it is a colour; else the theme colour named by ThemeColor (Word's text1,
+        /// background1, text2, background2 are the theme's dk1, lt1, dk2, lt2), with ThemeTint and
+        /// ThemeShade applied per channel; else "".
+        /// </summary>
         private string GetFontColor(ColorIQ colorIQ)
         {
-            return "808DA0";
+            if (!string.IsNullOrEmpty(colorIQ.Val) && colorIQ.Val != "auto")
+            {
+                return colorIQ.Val;
+            }
+            ThemeColor themeColor;
+            if (colorIQ.ThemeColor == null || _theme == null || !_theme.Colors.TryGetValue(colorIQ.ThemeColor.Replace("text", "dk").Replace("background", "lt"), out themeColor))
+            {
+                return string.Empty;
+            }
+            // A system colour carries its value in LastClr.
+            string value = string.IsNullOrEmpty(themeColor.LastClr) ? themeColor.Value : themeColor.LastClr;
+            string color = string.Empty;
+            for (int i = 0; i < 6; i += 2)
+            {
+                int channel = Convert.ToInt32(value.Substring(i, 2), 16);
+                if (!string.IsNullOrEmpty(colorIQ.ThemeTint))
+                {
+                    channel = 255 - (255 - channel) * Convert.ToInt32(colorIQ.ThemeTint, 16) / 255;
+                }
+                if (!string.IsNullOrEmpty(colorIQ.ThemeShade))
+                {
+                    channel = channel * Convert.ToInt32(colorIQ.ThemeShade, 16) / 255;
+                }
+                color += channel.ToString("X2");
+            }
+            return color;
         }
 
         public string GetFontHighlight(string stringStyleId, eStyleType styleType)

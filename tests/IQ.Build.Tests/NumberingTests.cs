@@ -23,8 +23,12 @@ namespace Symenex.IQ.Build.Tests
         const string Styles =
             "<w:style w:type=\"paragraph\" w:styleId=\"Heading1\"><w:basedOn w:val=\"Normal\"/><w:pPr><w:jc w:val=\"center\"/></w:pPr><w:rPr><w:b/></w:rPr></w:style>" +
             "<w:style w:type=\"paragraph\" w:styleId=\"ListHeading\"><w:basedOn w:val=\"Heading1\"/><w:pPr><w:numPr><w:numId w:val=\"2\"/></w:numPr></w:pPr></w:style>" +
-            "<w:style w:type=\"paragraph\" w:styleId=\"Boxed\"><w:pPr><w:jc w:val=\"center\"/></w:pPr></w:style>" +
+            "<w:style w:type=\"paragraph\" w:styleId=\"Boxed\"><w:pPr><w:jc w:val=\"center\"/></w:pPr><w:rPr><w:rFonts w:asciiTheme=\"majorHAnsi\"/><w:color w:themeColor=\"text2\" w:themeShade=\"80\"/></w:rPr></w:style>" +
             "<w:style w:type=\"paragraph\" w:styleId=\"Note\"><w:basedOn w:val=\"Boxed\"/></w:style>";
+
+        const string Theme =
+            "<pkg:part pkg:name=\"/word/theme/theme1.xml\"><pkg:xmlData><a:theme xmlns:a=\"A\"><a:themeElements><a:clrScheme name=\"Office\"><a:dk2><a:srgbClr val=\"44546A\"/></a:dk2></a:clrScheme>" +
+            "<a:fontScheme name=\"Office\"><a:majorFont><a:latin typeface=\"Calibri Light\"/></a:majorFont><a:minorFont><a:latin typeface=\"Calibri\"/></a:minorFont></a:fontScheme></a:themeElements></a:theme></pkg:xmlData></pkg:part>";
 
         static string Item(int numId, int ilvl, string text)
         {
@@ -49,7 +53,7 @@ namespace Symenex.IQ.Build.Tests
                 return TestDocs.Package(
                     Item(1, 0, "Definitions") + Item(1, 1, "Terms") + Item(1, 2, "first") + Item(1, 3, "inner") +
                     Item(1, 0, "Payment") + Item(1, 1, "Price") + Styled("ListHeading", "Prices") +
-                    ListNum("The parties ", "LISTNUM \"LegalDefault\" \\l 2", " agree."), Numbering, Styles);
+                    ListNum("The parties ", "LISTNUM \"LegalDefault\" \\l 2", " agree."), Numbering, Styles).Replace("</pkg:package>", Theme + "</pkg:package>");
             }
         }
 
@@ -70,6 +74,8 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(eJustfication.Center, f.GetJustification("ListHeading", NumberingFactory.eStyleType.paragraph));
             Assert.Equal(eFontStyle.Bold, f.GetFontStyle("ListHeading", NumberingFactory.eStyleType.paragraph));
             Assert.Equal(eJustfication.Center, f.GetJustification("Note", NumberingFactory.eStyleType.paragraph));
+            Assert.Equal("Calibri Light", f.GetFont("Boxed", NumberingFactory.eStyleType.paragraph).Ascii);
+            Assert.Equal("222A35", f.GetFontColor("Boxed", NumberingFactory.eStyleType.paragraph));
             Assert.Equal("2", f.GetNumIdByStyleId("ListHeading"));
             Assert.Equal("0", f.GetLevelByStyleId("ListHeading"));
             Assert.Equal("1", f.GetListIdByStyleId("ListHeading"));
