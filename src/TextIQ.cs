@@ -1433,12 +1433,6 @@ namespace Symenex.IQ.Build
                                                                     numberingElement.Ilvl = System.Convert.ToInt32(stringNumLevel);
                                                                     numberingElement.NumId = stringNumId;
                                                                     numberingElement.AbstractNumId = numberingData.GetAbstractNumIdByNumId(numberingElement.NumId);
-                                                                    if (listCounters.ContainsKey(stringNumId))
-                                                                    {
-                                                                        // Resets the counter for this level so the
-                                                                        // style-driven item starts that level again.
-                                                                        listCounters[stringNumId][(numberingElement.Ilvl).ToString()] = -1;
-                                                                    }
                                                                     // Restart and override tables are loaded once per
                                                                     // story, only when the first numbered paragraph
                                                                     // needs them.

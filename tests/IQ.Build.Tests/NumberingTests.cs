@@ -90,6 +90,11 @@ namespace Symenex.IQ.Build.Tests
             NumberingElement listNum = t.MapListNums[7].Values.Single();
             Assert.Equal("1", listNum.ListNumLevel);
             Assert.Equal("1.1.", listNum.T);
+            // style-linked items whose numId equals their abstractNumId count on
+            string annex = "<w:abstractNum w:abstractNumId=\"3\">" + Lvl(0, "decimal", "Annex %1") + "</w:abstractNum><w:num w:numId=\"3\"><w:abstractNumId w:val=\"3\"/></w:num>";
+            t = new TextIQ(TestDocs.Package(Styled("Annex", "A") + Styled("Annex", "B"), annex,
+                "<w:style w:type=\"paragraph\" w:styleId=\"Annex\"><w:pPr><w:numPr><w:numId w:val=\"3\"/></w:numPr></w:pPr></w:style>"), false, false, NumberingEngine.HashtableNumberingKeyWords);
+            Assert.Equal(new[] { "Annex 1", "Annex 2" }, new[] { t.MapNumbering[0].T, t.MapNumbering[1].T });
 
             NumberingFactory f = new NumberingFactory();
             Assert.Equal("3.1.", f.GetTextPatternByAbstractNumId("LegalDefault", Levels(2, 0)));
