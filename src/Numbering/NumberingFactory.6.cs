@@ -439,8 +439,8 @@ namespace Symenex.IQ.Build.Numbering
 		{
 			string returnText = string.Empty;
 
-			// If the pattern type is alpha.
-			if ((patternType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha)
+			// If the pattern type is alpha (cardinalText and ordinalText carry Alpha too, with Ordinal or Cardinal).
+			if ((patternType & (eNumberingPatternType.Alpha | eNumberingPatternType.Ordinal | eNumberingPatternType.Cardinal)) == eNumberingPatternType.Alpha)
 			{
 				// Get the alpha character from the alpha character collection.
 				returnText = GetListValue(ListAlphaCharacters, intRequestedLevelElementIndex);
@@ -500,11 +500,12 @@ namespace Symenex.IQ.Build.Numbering
 			{
 				intRequestedLevelElementIndex += Convert.ToInt32(listLevel.Start);
 
-				// If it is numeric.
-				if ((patternType & eNumberingPatternType.Numeric) == eNumberingPatternType.Numeric)
+				// If it is alphanumeric ("ordinal": 1st, 2nd).
+				if ((patternType & eNumberingPatternType.AlphaNumeric) == eNumberingPatternType.AlphaNumeric)
 				{
-					// Get the written number from the cardinal numeric written number collection.
-					returnText = GetListValue(ListCardinalNumeric, intRequestedLevelElementIndex);
+					// Get the written number from the cardinal numeric written number collection; it starts at "1st", so
+					// number n sits at index n - 1.
+					returnText = GetListValue(ListCardinalNumeric, intRequestedLevelElementIndex - 1);
 				}
 				else
 				{

@@ -90,11 +90,12 @@ namespace Symenex.IQ.Build.Tests
             NumberingElement listNum = t.MapListNums[7].Values.Single();
             Assert.Equal("1", listNum.ListNumLevel);
             Assert.Equal("1.1.", listNum.T);
-            // style-linked items whose numId equals their abstractNumId count on
-            string annex = "<w:abstractNum w:abstractNumId=\"3\">" + Lvl(0, "decimal", "Annex %1") + "</w:abstractNum><w:num w:numId=\"3\"><w:abstractNumId w:val=\"3\"/></w:num>";
-            t = new TextIQ(TestDocs.Package(Styled("Annex", "A") + Styled("Annex", "B"), annex,
+            // style-linked items whose numId equals their abstractNumId count on; word-number formats
+            string annex = "<w:abstractNum w:abstractNumId=\"3\">" + Lvl(0, "decimal", "Annex %1") + Lvl(1, "cardinalText", "%2") + Lvl(2, "ordinalText", "%3") + "</w:abstractNum><w:num w:numId=\"3\"><w:abstractNumId w:val=\"3\"/></w:num>";
+            t = new TextIQ(TestDocs.Package(Styled("Annex", "A") + Styled("Annex", "B") + Item(3, 1, "c") + Item(3, 2, "d"), annex,
                 "<w:style w:type=\"paragraph\" w:styleId=\"Annex\"><w:pPr><w:numPr><w:numId w:val=\"3\"/></w:numPr></w:pPr></w:style>"), false, false, NumberingEngine.HashtableNumberingKeyWords);
             Assert.Equal(new[] { "Annex 1", "Annex 2" }, new[] { t.MapNumbering[0].T, t.MapNumbering[1].T });
+            Assert.Equal(new[] { "One", "First" }, new[] { t.MapNumbering[2].T, t.MapNumbering[3].T });
 
             NumberingFactory f = new NumberingFactory();
             Assert.Equal("3.1.", f.GetTextPatternByAbstractNumId("LegalDefault", Levels(2, 0)));
@@ -118,7 +119,7 @@ namespace Symenex.IQ.Build.Tests
                 ListNum("A ", "LISTNUM \"Unknown\" \\l 1", "") + ListNum("A ", "LISTNUM NumberDefault \\l 1 \\s 4", "") + ListNum("A ", "LISTNUM \\l 2", "");
             TextIQ t = new TextIQ(TestDocs.Package(body, numbering), false, false, NumberingEngine.HashtableNumberingKeyWords);
             // level 2 restarts only after level 0 (lvlRestart 1); the roman parent is rendered in the child's numerals.
-            Assert.Equal(new[] { "Article I", "1.01", "A.", "1.02", "B.", "Article II", "A.", "first", "second" }, Enumerable.Range(0, 9).Select(i => t.MapNumbering[i].T));
+            Assert.Equal(new[] { "Article I", "1.01", "A.", "1.02", "B.", "Article II", "A.", "1st", "2nd" }, Enumerable.Range(0, 9).Select(i => t.MapNumbering[i].T));
             // an unknown list name numbers in NumberDefault; \s sets the start; a LISTNUM without name continues the last list.
             Assert.Equal(new[] { "1)", "4)", "a)" }, Enumerable.Range(9, 3).Select(i => t.MapListNums[i].Values.Single().T));
         }
