@@ -656,9 +656,10 @@ namespace Symenex.IQ.Build.Numbering
 					}
 				}
 
-				// For 21 to 99, the spaced form is also stored with hyphens, so both "twenty one"
-				// and "twenty-one" match as a single atom.
-				if (intIndex >= 21 && intIndex <= 99)
+				// From index 20 to 99, the spaced form is also stored with hyphens, so both "twenty one"
+				// and "twenty-one" match as a single atom. The ordinal list starts at "first", so
+				// "twenty first" sits at index 20.
+				if (intIndex >= 20 && intIndex <= 99)
 				{
 					StringBuilder stringBuilder = new StringBuilder();
 

@@ -127,7 +127,7 @@ namespace Symenex.IQ.Build.Tests
         // Lists (indented by level), typed numbering, in-text items, references and a legislation name.
         static DocumentIQ Contract(out List<ParagraphIQ> paras)
         {
-            string body = Item(1, 0, "Definitions") + Item(1, 1, "The Price is due twenty one (21) days after the first invoice.") +
+            string body = Item(1, 0, "Definitions") + Item(1, 1, "The Price is due twenty one (21) days after the first invoice and by the twenty-first day.") +
                 Item(1, 2, "the Buyer shall pay; and") + Item(1, 2, "the Seller shall deliver.") + Item(1, 0, "Payment") + Item(1, 2, "interest accrues daily.") +
                 TestDocs.Paragraphs("2.1 The Buyer shall pay the Price in accordance with clause 1.1.", "2.3 Payment is subject to clauses 1.1 and 2(a) and Schedule 2.",
                     "The Seller may: (a) terminate; (b) suspend; (d) claim damages.", "See clause 9.4 and section 5 of the Companies Act 2006.") + Styled("ListHeading", "Prices");
@@ -150,6 +150,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("twenty one", NumberingFactory.DetectWrittenNumberCardinal(words.First(w => w.Text == "due"), collected, true));
             Assert.Equal(new[] { "twenty", " ", "one" }, collected.Select(w => w.Text));
             Assert.Equal("first", NumberingFactory.DetectWrittenNumberOrdinal(words[words.FindIndex(w => w.Text == "first") - 2], new List<WordIQ>(), true));
+            Assert.Equal("twenty-first", NumberingFactory.DetectWrittenNumberOrdinal(words[words.FindIndex(w => w.Text == "twenty-first") - 2], new List<WordIQ>(), true));
             // the spaced and the dashed ordinal tables are separate
             Assert.Equal(21, NumberingFactory.DictionaryCardinal["twenty first"]);
             Assert.Equal(21, NumberingFactory.DictionaryCardinalDashed["twenty-first"]);
