@@ -1433,12 +1433,6 @@ namespace Symenex.IQ.Build
                                                                     numberingElement.Ilvl = System.Convert.ToInt32(stringNumLevel);
                                                                     numberingElement.NumId = stringNumId;
                                                                     numberingElement.AbstractNumId = numberingData.GetAbstractNumIdByNumId(numberingElement.NumId);
-                                                                    if (listCounters.ContainsKey(stringNumId))
-                                                                    {
-                                                                        // Resets the counter for this level so the
-                                                                        // style-driven item starts that level again.
-                                                                        listCounters[stringNumId][(numberingElement.Ilvl).ToString()] = -1;
-                                                                    }
                                                                     // Restart and override tables are loaded once per
                                                                     // story, only when the first numbered paragraph
                                                                     // needs them.
@@ -3005,7 +2999,7 @@ namespace Symenex.IQ.Build
                                     resultStyle.Font = TextIQ.GetFont(xmlReader);
                                     break;
                                 case "w:color":
-                                    resultStyle.Color = new ColorIQ(xmlReader.GetAttribute("w:val"), xmlReader.GetAttribute("w:themeColor"), xmlReader.GetAttribute("w:themeTint"), xmlReader.GetAttribute("w:themeShadow"));
+                                    resultStyle.Color = new ColorIQ(xmlReader.GetAttribute("w:val"), xmlReader.GetAttribute("w:themeColor"), xmlReader.GetAttribute("w:themeTint"), xmlReader.GetAttribute("w:themeShade"));
                                     break;
                                 case "w:highlight":
                                     resultStyle.Highlight = ColorsHelper.ConvertST_HighlightColorToSimilarWdColorIndex(xmlReader.GetAttribute("w:val"));

@@ -22,7 +22,13 @@ namespace Symenex.IQ.Build.Tests
 
         const string Styles =
             "<w:style w:type=\"paragraph\" w:styleId=\"Heading1\"><w:basedOn w:val=\"Normal\"/><w:pPr><w:jc w:val=\"center\"/></w:pPr><w:rPr><w:b/></w:rPr></w:style>" +
-            "<w:style w:type=\"paragraph\" w:styleId=\"ListHeading\"><w:basedOn w:val=\"Heading1\"/><w:pPr><w:numPr><w:numId w:val=\"2\"/></w:numPr></w:pPr></w:style>";
+            "<w:style w:type=\"paragraph\" w:styleId=\"ListHeading\"><w:basedOn w:val=\"Heading1\"/><w:pPr><w:numPr><w:numId w:val=\"2\"/></w:numPr></w:pPr></w:style>" +
+            "<w:style w:type=\"paragraph\" w:styleId=\"Boxed\"><w:pPr><w:jc w:val=\"center\"/></w:pPr><w:rPr><w:rFonts w:asciiTheme=\"majorHAnsi\"/><w:color w:themeColor=\"text2\" w:themeShade=\"80\"/></w:rPr></w:style>" +
+            "<w:style w:type=\"paragraph\" w:styleId=\"Note\"><w:basedOn w:val=\"Boxed\"/></w:style>";
+
+        const string Theme =
+            "<pkg:part pkg:name=\"/word/theme/theme1.xml\"><pkg:xmlData><a:theme xmlns:a=\"A\"><a:themeElements><a:clrScheme name=\"Office\"><a:dk2><a:srgbClr val=\"44546A\"/></a:dk2></a:clrScheme>" +
+            "<a:fontScheme name=\"Office\"><a:majorFont><a:latin typeface=\"Calibri Light\"/></a:majorFont><a:minorFont><a:latin typeface=\"Calibri\"/></a:minorFont></a:fontScheme></a:themeElements></a:theme></pkg:xmlData></pkg:part>";
 
         static string Item(int numId, int ilvl, string text)
         {
@@ -47,7 +53,7 @@ namespace Symenex.IQ.Build.Tests
                 return TestDocs.Package(
                     Item(1, 0, "Definitions") + Item(1, 1, "Terms") + Item(1, 2, "first") + Item(1, 3, "inner") +
                     Item(1, 0, "Payment") + Item(1, 1, "Price") + Styled("ListHeading", "Prices") +
-                    ListNum("The parties ", "LISTNUM \"LegalDefault\" \\l 2", " agree."), Numbering, Styles);
+                    ListNum("The parties ", "LISTNUM \"LegalDefault\" \\l 2", " agree."), Numbering, Styles).Replace("</pkg:package>", Theme + "</pkg:package>");
             }
         }
 
@@ -67,6 +73,9 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(eJustfication.Center, f.GetJustification("Heading1", NumberingFactory.eStyleType.paragraph));
             Assert.Equal(eJustfication.Center, f.GetJustification("ListHeading", NumberingFactory.eStyleType.paragraph));
             Assert.Equal(eFontStyle.Bold, f.GetFontStyle("ListHeading", NumberingFactory.eStyleType.paragraph));
+            Assert.Equal(eJustfication.Center, f.GetJustification("Note", NumberingFactory.eStyleType.paragraph));
+            Assert.Equal("Calibri Light", f.GetFont("Boxed", NumberingFactory.eStyleType.paragraph).Ascii);
+            Assert.Equal("222A35", f.GetFontColor("Boxed", NumberingFactory.eStyleType.paragraph));
             Assert.Equal("2", f.GetNumIdByStyleId("ListHeading"));
             Assert.Equal("0", f.GetLevelByStyleId("ListHeading"));
             Assert.Equal("1", f.GetListIdByStyleId("ListHeading"));
@@ -81,6 +90,12 @@ namespace Symenex.IQ.Build.Tests
             NumberingElement listNum = t.MapListNums[7].Values.Single();
             Assert.Equal("1", listNum.ListNumLevel);
             Assert.Equal("1.1.", listNum.T);
+            // style-linked items whose numId equals their abstractNumId count on; word-number formats
+            string annex = "<w:abstractNum w:abstractNumId=\"3\">" + Lvl(0, "decimal", "Annex %1") + Lvl(1, "cardinalText", "%2") + Lvl(2, "ordinalText", "%3") + "</w:abstractNum><w:num w:numId=\"3\"><w:abstractNumId w:val=\"3\"/></w:num>";
+            t = new TextIQ(TestDocs.Package(Styled("Annex", "A") + Styled("Annex", "B") + Item(3, 1, "c") + Item(3, 2, "d"), annex,
+                "<w:style w:type=\"paragraph\" w:styleId=\"Annex\"><w:pPr><w:numPr><w:numId w:val=\"3\"/></w:numPr></w:pPr></w:style>"), false, false, NumberingEngine.HashtableNumberingKeyWords);
+            Assert.Equal(new[] { "Annex 1", "Annex 2" }, new[] { t.MapNumbering[0].T, t.MapNumbering[1].T });
+            Assert.Equal(new[] { "One", "First" }, new[] { t.MapNumbering[2].T, t.MapNumbering[3].T });
 
             NumberingFactory f = new NumberingFactory();
             Assert.Equal("3.1.", f.GetTextPatternByAbstractNumId("LegalDefault", Levels(2, 0)));
@@ -104,7 +119,7 @@ namespace Symenex.IQ.Build.Tests
                 ListNum("A ", "LISTNUM \"Unknown\" \\l 1", "") + ListNum("A ", "LISTNUM NumberDefault \\l 1 \\s 4", "") + ListNum("A ", "LISTNUM \\l 2", "");
             TextIQ t = new TextIQ(TestDocs.Package(body, numbering), false, false, NumberingEngine.HashtableNumberingKeyWords);
             // level 2 restarts only after level 0 (lvlRestart 1); the roman parent is rendered in the child's numerals.
-            Assert.Equal(new[] { "Article I", "1.01", "A.", "1.02", "B.", "Article II", "A.", "first", "second" }, Enumerable.Range(0, 9).Select(i => t.MapNumbering[i].T));
+            Assert.Equal(new[] { "Article I", "1.01", "A.", "1.02", "B.", "Article II", "A.", "1st", "2nd" }, Enumerable.Range(0, 9).Select(i => t.MapNumbering[i].T));
             // an unknown list name numbers in NumberDefault; \s sets the start; a LISTNUM without name continues the last list.
             Assert.Equal(new[] { "1)", "4)", "a)" }, Enumerable.Range(9, 3).Select(i => t.MapListNums[i].Values.Single().T));
         }
@@ -112,7 +127,7 @@ namespace Symenex.IQ.Build.Tests
         // Lists (indented by level), typed numbering, in-text items, references and a legislation name.
         static DocumentIQ Contract(out List<ParagraphIQ> paras)
         {
-            string body = Item(1, 0, "Definitions") + Item(1, 1, "The Price is due twenty one (21) days after the first invoice.") +
+            string body = Item(1, 0, "Definitions") + Item(1, 1, "The Price is due twenty one (21) days after the first invoice and by the twenty-first day.") +
                 Item(1, 2, "the Buyer shall pay; and") + Item(1, 2, "the Seller shall deliver.") + Item(1, 0, "Payment") + Item(1, 2, "interest accrues daily.") +
                 TestDocs.Paragraphs("2.1 The Buyer shall pay the Price in accordance with clause 1.1.", "2.3 Payment is subject to clauses 1.1 and 2(a) and Schedule 2.",
                     "The Seller may: (a) terminate; (b) suspend; (d) claim damages.", "See clause 9.4 and section 5 of the Companies Act 2006.") + Styled("ListHeading", "Prices");
@@ -135,6 +150,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("twenty one", NumberingFactory.DetectWrittenNumberCardinal(words.First(w => w.Text == "due"), collected, true));
             Assert.Equal(new[] { "twenty", " ", "one" }, collected.Select(w => w.Text));
             Assert.Equal("first", NumberingFactory.DetectWrittenNumberOrdinal(words[words.FindIndex(w => w.Text == "first") - 2], new List<WordIQ>(), true));
+            Assert.Equal("twenty-first", NumberingFactory.DetectWrittenNumberOrdinal(words[words.FindIndex(w => w.Text == "twenty-first") - 2], new List<WordIQ>(), true));
             // the spaced and the dashed ordinal tables are separate
             Assert.Equal(21, NumberingFactory.DictionaryCardinal["twenty first"]);
             Assert.Equal(21, NumberingFactory.DictionaryCardinalDashed["twenty-first"]);
