@@ -1176,10 +1176,8 @@ namespace Symenex.IQ.Build {
                 }
                 else
                 {
-                    // Compares with resultList[index - 1], the entry at the character index, not
-                    // the last entry added. Once one character repeats a state, that index can run
-                    // past the list and throw.
-                    if (resultList[index - 1] != characterIQ.TrackChanges)
+                    // Compares with the last entry added, so only a change of state adds one.
+                    if (resultList[resultList.Count - 1] != characterIQ.TrackChanges)
                     {
                         resultList.Add(characterIQ.TrackChanges);
                     }

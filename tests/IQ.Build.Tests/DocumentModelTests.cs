@@ -164,6 +164,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.False(WordIQ.IsNumberingCandidate("12"));
             Assert.Same(buyer, the.NextWord.NextWord);
             Assert.Same(the, buyer.PreviousWord.PreviousWord);
+            Assert.Equal(eTrackChanges.None, Assert.Single(buyer.GetFlagTrackChanges()));
 
             List<WordIQ> passed = new List<WordIQ>();
             Assert.Equal("shall", DocumentIQ.SlideToWord(buyer, passed, eWordType.Content, 1, true).Text);
