@@ -127,11 +127,6 @@ namespace Symenex.IQ.Build
         }
 
         /// <summary>
-        /// This constructor is used to build a character with no word, for example by Copy.
-        /// Position and Word stay null, so PreviousCharacter returns null and NextCharacter returns
-        /// only a value that has been assigned.
-        /// </summary>
-        /// <summary>
         /// A plain character with no word and no formatting.
         /// </summary>
         public CharacterIQ(char character)
@@ -139,6 +134,11 @@ namespace Symenex.IQ.Build
         {
         }
 
+        /// <summary>
+        /// This constructor is used to build a character with no word, for example by Copy.
+        /// Position and Word stay null, so PreviousCharacter returns null and NextCharacter returns
+        /// only a value that has been assigned.
+        /// </summary>
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         public CharacterIQ(char character,
                            string stringSymbolCodeHex,
