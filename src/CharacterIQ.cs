@@ -475,6 +475,14 @@ namespace Symenex.IQ.Build
             }
         }
 
+        /// <summary>
+        /// The character, or the symbol key for a symbol (the search cache keys on it).
+        /// </summary>
+        public override string ToString()
+        {
+            return Symbol ? SymbolKey : Character.ToString();
+        }
+
         #region Static
         /// <summary>
         /// This matches the same five space variants that the constructors fold into SPACE.

@@ -2607,7 +2607,7 @@ namespace Symenex.IQ.Build
 
             if (listCharactersSought.Count == 0)
             {
-                return partialResult;
+                return cacheListListCharactersIQToSearchFrom[stringPath];
             }
 
             StringBuilder stringBuilderSearchPath2 = new StringBuilder();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -108,6 +109,10 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(new[] { "shall", " ", "pay" }, list.Select(w => w.Text).ToArray());
             List<WordIQ> pattern = DocumentIQ.ApplyFilters(paras, TextExtendedIQ.FromStringWithNoFormatting("the Seller").CharacterList, eCompareType.Normalized, false);
             Assert.Equal("the Seller", string.Concat(pattern.Select(w => w.Text)));
+            Dictionary<string, List<List<CharacterIQ>>> cache = new Dictionary<string, List<List<CharacterIQ>>>();
+            Func<string, string> cached = s => string.Concat(Assert.Single(DocumentIQ.ApplyFilters(cache, paras, new List<List<CharacterIQ>> { TextExtendedIQ.FromStringWithNoFormatting(s).CharacterList }, eCompareType.Normalized, false)).Select(c => c.Character));
+            Assert.Equal("pay", cached("pay"));
+            Assert.Equal("Seller", cached("Seller"));
 
             List<GroupWordsIQ> groups = DocumentIQ.GetGroupWords(text, null);
             Assert.Equal(new[] { "Buyer", "buyer" }, groups.Select(g => g.Text).ToArray());
