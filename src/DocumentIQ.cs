@@ -1830,21 +1830,24 @@ namespace Symenex.IQ.Build
                         continue;
                     }
 
-                    if (wordSentencePosition == eWordSentencePosition.Beginning && wordIQ.Sentence.Position.SentenceIndex != 0)
+                    // Beginning, End and Middle take the word's place among its sentence's content
+                    // words, so spaces, punctuation and control words do not count.
+                    List<WordIQ> wordsContent = wordIQ.Sentence.WordsTrimmed.Where(x => x.WordType == eWordType.Content).ToList();
+                    int intWordPlace = wordsContent.IndexOf(wordIQ);
+
+                    if (wordSentencePosition == eWordSentencePosition.Beginning && intWordPlace != 0)
                     {
                         continue;
                     }
 
-                    // This compares a sentence index with a word count, as written. The Beginning,
-                    // End and Middle filters test sentence placement, not word placement.
-                    if (wordSentencePosition == eWordSentencePosition.End && wordIQ.Sentence.Position.SentenceIndex != wordIQ.Sentence.WordsTrimmed.Count - 1)
+                    if (wordSentencePosition == eWordSentencePosition.End && intWordPlace != wordsContent.Count - 1)
                     {
                         continue;
                     }
 
                     if (wordSentencePosition == eWordSentencePosition.Middle &&
-                        (wordIQ.Sentence.Position.SentenceIndex == 0 ||
-                         wordIQ.Sentence.Position.SentenceIndex == wordIQ.Sentence.WordsTrimmed.Count - 1))
+                        (intWordPlace == 0 ||
+                         intWordPlace == wordsContent.Count - 1))
                     {
                         continue;
                     }

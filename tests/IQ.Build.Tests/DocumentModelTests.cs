@@ -114,6 +114,13 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("pay", cached("pay"));
             Assert.Equal("Seller", cached("Seller"));
 
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Pay now. Go! Then Buyer signs.")), out paras);
+            List<WordIQ> content = paras[0].Sentences.SelectMany(s => s.Words).Where(w => w.WordType == eWordType.Content).ToList();
+            Func<eWordSentencePosition, string> placed = p => string.Join(" ", DocumentIQ.ApplyFilters(content, eWordParagraphPlacement.Irrelevant, eCase.AsIs, p).Select(w => w.Text));
+            Assert.Equal("Pay Go Then", placed(eWordSentencePosition.Beginning));
+            Assert.Equal("now Go signs", placed(eWordSentencePosition.End));
+            Assert.Equal("Buyer", placed(eWordSentencePosition.Middle));
+
             List<GroupWordsIQ> groups = DocumentIQ.GetGroupWords(text, null);
             Assert.Equal(new[] { "Buyer", "buyer" }, groups.Select(g => g.Text).ToArray());
             Assert.Equal(new[] { "shall pay", "the Seller" }, DocumentIQ.GetGroupWords(list.Concat(pattern).ToList(), null).Select(g => g.Text).ToArray());
