@@ -508,10 +508,11 @@ namespace Symenex.IQ.Build
             if (_listAllWords.Count - 1 >= intWordIndex)
             {
                 returnValue = _listAllWords[intWordIndex].InsertCharacter(intCharacterIndex, character, stringSymbolCodeHex, font, fontColor, fontHighlight, fontEffect, fontStyle, fontUnderlineStyle, trackChanges,fieldCode);
-                // A word joins WordsTrimmed with its first character, by the rule of AddWord.
+                // A word joins WordsTrimmed with its first character, by the rule of AddWord, after
+                // the last trimmed word before it (the end, when it is appended).
                 if (_listAllWords[intWordIndex].CharactersList.Count == 1 && (_listAllWordsTrimmed.Count > 0 || !CharacterIQ.IsSpace(character)))
                 {
-                    _listAllWordsTrimmed.Add(_listAllWords[intWordIndex]);
+                    _listAllWordsTrimmed.Insert(_listAllWordsTrimmed.FindLastIndex(x => x.Position.WordIndex < intWordIndex) + 1, _listAllWords[intWordIndex]);
                 }
             }
             return returnValue;

@@ -138,7 +138,9 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(p1.Sentences[1].Words.Skip(1), p1.Sentences[1].WordsTrimmed);
 
             doc.InsertWord(null, StoryType.Main, 1, 0, 1, 0);
+            doc.InsertCharacter(StoryType.Main, 1, 0, 1, 0, 'b', "", "", "", "", eFontEffect.None, eFontStyle.Regular, eFontUnderlineStyle.None, eTrackChanges.None, eFieldCode.None);
             AssertIndexes(p1);
+            Assert.Equal(p1.Sentences[0].Words, p1.Sentences[0].WordsTrimmed);
             p1.Sentences[0].DeleteWord(1);
             AssertIndexes(p1);
             doc.InsertWord(null, StoryType.Main, 1, 0, p1.Sentences[0].Words.Count - 1, 0);
