@@ -544,6 +544,11 @@ namespace Symenex.IQ.Build
             // shift. This keeps the deleted word from being moved along with the words after it.
             WordIQ word = _listAllWords[intWordIndex];
             _listAllWordsTrimmed.Remove(word);
+            // Its characters leave the paragraph's search indexes with it.
+            foreach (List<CharacterIQ> characters in Paragraph.CharacterDictionary.Values.Concat(Paragraph.CharacterNormalizedDictionary.Values).Concat(Paragraph.CharacterSymbolDictionary.Values))
+            {
+                characters.RemoveAll(x => x.Word == word);
+            }
             if (wordMove != null)
             {
                 wordMove -= new PositionMoveIndex(word.Position.WordIndexMove);

@@ -143,6 +143,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(p1.Sentences[0].Words, p1.Sentences[0].WordsTrimmed);
             p1.Sentences[0].DeleteWord(1);
             AssertIndexes(p1);
+            Assert.Empty(DocumentIQ.ApplyFilters(paras, "b", eCompareType.Normalized));
             doc.InsertWord(null, StoryType.Main, 1, 0, p1.Sentences[0].Words.Count - 1, 0);
             AssertIndexes(p1);
             doc.InsertSentence(StoryType.Main, 1, 1);
