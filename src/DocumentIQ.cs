@@ -3345,6 +3345,11 @@ namespace Symenex.IQ.Build
             // the chain afterwards.
             if (intParagraphIndex <= this.StoriesParagraphs[storyType].Count - 1)
             {
+                // The paragraphs on either side drop their links to each other, as in MoveParagraph.
+                if (intParagraphIndex > 0)
+                {
+                    LinkParagraphs(this.StoriesParagraphs[storyType][intParagraphIndex - 1], this.StoriesParagraphs[storyType][intParagraphIndex]);
+                }
                 this.MoveParagraphIndex(storyType, intParagraphIndex, 1);
             }
 
@@ -3439,6 +3444,13 @@ namespace Symenex.IQ.Build
                     {
                         this.MoveParagraphIndex(storyType, intParagraphIndex, -1);
                     }
+
+                    // The paragraphs on either side drop their links into the deleted one, as in
+                    // MoveParagraph.
+                    if (paragraphsIQ.Count > 0)
+                    {
+                        LinkParagraphs(intParagraphIndex > 0 ? paragraphsIQ[intParagraphIndex - 1] : null, intParagraphIndex < paragraphsIQ.Count ? paragraphsIQ[intParagraphIndex] : null);
+                    }
                 }
             }
         }
@@ -3483,6 +3495,9 @@ namespace Symenex.IQ.Build
             this.DeleteAnchoredData(paragraph);
             this.DeleteText(paragraph);
             List<ParagraphIQ> listParagraphsIQ = this.InsertTextIQ(paragraph, textIQ, listAnchoredParagraphIDs, dictionaryAnchorTrap, dispatcher);
+            // The paragraphs on either side drop their links to the old text, as in MoveParagraph.
+            LinkParagraphs(paragraph.PreviousParagraph, paragraph);
+            LinkParagraphs(paragraph, paragraph.NextParagraph);
 
             // Anchored paragraphs are rebuilt after the host text, because they need the host
             // characters recorded in the anchor trap. One insert from the first anchored paragraph

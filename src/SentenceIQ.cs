@@ -483,6 +483,13 @@ namespace Symenex.IQ.Build
         {
             if (intWordIndex < _listAllWords.Count)
             {
+                // The word at the insert point and the word before it drop their links to each
+                // other, so both find the new word.
+                if (_listAllWords[intWordIndex].PreviousWord != null)
+                {
+                    _listAllWords[intWordIndex].PreviousWord.NextWord = null;
+                }
+                _listAllWords[intWordIndex].PreviousWord = null;
                 wordMove.Invoke(intWordIndex, 1);
             }
             _listAllWords.Insert(intWordIndex, new WordIQ(this, intWordIndex, positionFromTheBeginningOfParagraph));

@@ -137,10 +137,14 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(new[] { " ", "Two", " ", "here", "." }, p1.Sentences[1].Words.Select(w => w.Text).ToArray());
             Assert.Equal(p1.Sentences[1].Words.Skip(1), p1.Sentences[1].WordsTrimmed);
 
+            WordIQ one = p1.Sentences[0].Words[0];
+            Assert.Equal(" ", one.NextWord.Text);
             doc.InsertWord(null, StoryType.Main, 1, 0, 1, 0);
             doc.InsertCharacter(StoryType.Main, 1, 0, 1, 0, 'b', "", "", "", "", eFontEffect.None, eFontStyle.Regular, eFontUnderlineStyle.None, eTrackChanges.None, eFieldCode.None);
             AssertIndexes(p1);
             Assert.Equal(p1.Sentences[0].Words, p1.Sentences[0].WordsTrimmed);
+            Assert.Equal("b", p1.Sentences[0].Words[2].PreviousWord.Text);
+            Assert.Equal("b", one.NextWord.Text);
             p1.Sentences[0].DeleteWord(1);
             AssertIndexes(p1);
             Assert.Empty(DocumentIQ.ApplyFilters(paras, "b", eCompareType.Normalized));
@@ -149,19 +153,26 @@ namespace Symenex.IQ.Build.Tests
             doc.InsertSentence(StoryType.Main, 1, 1);
             AssertIndexes(p1);
 
-            doc.InsertParagraph(StoryType.Main, 1);
+            TextIQ fresh = new TextIQ(TestDocs.Package(TestDocs.Paragraphs("New text. And more.")), false, false, NumberingEngine.HashtableNumberingKeyWords, true, StoryType.Main);
+            fresh.SetParagraphIndex(0, StoryType.Main);
+            WordIQ oneStart = p1.FirstSentence.FirstWord;
+            Assert.Same(main[0].LastSentence.LastWord, oneStart.PreviousWord);
+            doc.InsertTextIQ(doc.InsertParagraph(StoryType.Main, 1), fresh, null, null, null);
+            Assert.Same(main[1].LastSentence.LastWord, oneStart.PreviousWord);
             main.ForEach(AssertIndexes);
             doc.DeleteParagraph(StoryType.Main, 1);
+            Assert.Same(main[0].LastSentence.LastWord, oneStart.PreviousWord);
             main.ForEach(AssertIndexes);
             doc.MoveParagraph(StoryType.Main, 0, 2);
             Assert.Equal("Zero.", main[1].Text);
             main.ForEach(AssertIndexes);
 
-            TextIQ fresh = new TextIQ(TestDocs.Package(TestDocs.Paragraphs("New text. And more.")), false, false, NumberingEngine.HashtableNumberingKeyWords, true, StoryType.Main);
-            fresh.SetParagraphIndex(0, StoryType.Main);
+            WordIQ zeroStart = main[1].FirstSentence.FirstWord;
+            Assert.Same(p1.LastSentence.LastWord, zeroStart.PreviousWord);
             Assert.True(p1.TextIQ != fresh);
             doc.ChangeParagraphTextIQ(p1, fresh, null);
             Assert.Equal("New text.", p1.Sentences[0].Text);
+            Assert.Same(p1.LastSentence.LastWord, zeroStart.PreviousWord);
             main.ForEach(AssertIndexes);
         }
 
