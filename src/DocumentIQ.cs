@@ -476,6 +476,9 @@ namespace Symenex.IQ.Build
 
             #endregion
 
+            // With a trap passed in (ChangeParagraphTextIQ), a paragraph passed in is filled from
+            // its own text only, and with no paragraph only the paragraphs in the trap are inserted.
+            bool boolAnchorTrapPassed = anchorTrap != null;
             if (anchorTrap == null)
             {
                 anchorTrap = new Dictionary<int, CharacterIQ>();
@@ -485,7 +488,7 @@ namespace Symenex.IQ.Build
             int intTotalDeletedCharsNumber = -1;
 
             int intParagraphIndexStart = textIQ.ParagraphIndexStart;
-            int intParagraphIndexEnd = textIQ.ParagraphIndexEnd;
+            int intParagraphIndexEnd = boolAnchorTrapPassed && paragraphCurrent != null ? intParagraphIndexStart : textIQ.ParagraphIndexEnd;
             for (int intParagraphIndexCurrent = intParagraphIndexStart; intParagraphIndexCurrent <= intParagraphIndexEnd; intParagraphIndexCurrent++)
             {
                 // An abort returns an empty list, and any paragraphs already inserted stay in the
@@ -493,6 +496,11 @@ namespace Symenex.IQ.Build
                 if (ProcessHelpers.Abort)
                 {
                     return new List<ParagraphIQ>();
+                }
+
+                if (boolAnchorTrapPassed && paragraphCurrent == null && !anchorTrap.ContainsKey(intParagraphIndexCurrent))
+                {
+                    continue;
                 }
 
                 textIQ.SetParagraphIndex(intParagraphIndexCurrent);
@@ -3501,7 +3509,8 @@ namespace Symenex.IQ.Build
 
             // Anchored paragraphs are rebuilt after the host text, because they need the host
             // characters recorded in the anchor trap. One insert from the first anchored paragraph
-            // runs to the end of the text, so it rebuilds every one of them and gives their ids back in order.
+            // inserts only the paragraphs in the trap, so it rebuilds each of them once and gives
+            // their ids back in order.
             if (dictionaryAnchorTrap.Count > 0)
             {
                 textIQ.SetParagraphIndex(dictionaryAnchorTrap.Keys.Min());

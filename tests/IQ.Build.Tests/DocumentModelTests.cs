@@ -258,6 +258,20 @@ namespace Symenex.IQ.Build.Tests
             Assert.Same(doc.StoriesParagraphs[StoryType.Footnote][0], doc.DictionaryParagraphId["6"]);
             Assert.EndsWith("Second.", doc.DictionaryParagraphId["7"].Text);
             Assert.Equal(1, doc.DictionaryParagraphId["7"].Position.AnchorPosition.ParagraphIndex);
+
+            // Note 1 in P1, note 2 in P3, the last paragraph: a change keeps each note once, with its id and anchor.
+            string apart = TestDocs.Package(TestDocs.Paragraphs("Zero.", "Pay.", "Two.", "Sign.")).Replace("</pkg:package>", twoNotes.Substring(twoNotes.IndexOf("<pkg:part pkg:name=\"/word/footnotes.xml\"")))
+                .Replace("Pay.</w:t></w:r>", "Pay.</w:t></w:r><w:r><w:footnoteReference w:id=\"1\"/></w:r>").Replace("Sign.</w:t></w:r>", "Sign.</w:t></w:r><w:r><w:footnoteReference w:id=\"2\"/></w:r>");
+            Func<DocumentIQ, string> notes = d => string.Join(", ", d.StoriesParagraphs[StoryType.Footnote].OrderBy(p => p.Position.Id).Select(p => p.Position.Id + "@" + p.Position.AnchorPosition?.ParagraphIndex + p.Text));
+            foreach (int changed in new[] { 1, 3 })
+            {
+                doc = TestDocs.Model(apart, out paras);
+                string before = notes(doc);
+                fresh = new TextIQ(apart.Replace("Pay.", "Paid.").Replace("Sign.", "Signed."), false, false, NumberingEngine.HashtableNumberingKeyWords);
+                fresh.SetParagraphIndex(changed, StoryType.Main);
+                doc.ChangeParagraphTextIQ(doc.StoriesParagraphs[StoryType.Main][changed], fresh, null);
+                Assert.Equal(before, notes(doc));
+            }
         }
 
         static void AssertIndexes(ParagraphIQ p)
