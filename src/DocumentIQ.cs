@@ -476,6 +476,9 @@ namespace Symenex.IQ.Build
 
             #endregion
 
+            // With a trap passed in (ChangeParagraphTextIQ), a paragraph passed in is filled from
+            // its own text only, and with no paragraph only the paragraphs in the trap are inserted.
+            bool boolAnchorTrapPassed = anchorTrap != null;
             if (anchorTrap == null)
             {
                 anchorTrap = new Dictionary<int, CharacterIQ>();
@@ -485,7 +488,7 @@ namespace Symenex.IQ.Build
             int intTotalDeletedCharsNumber = -1;
 
             int intParagraphIndexStart = textIQ.ParagraphIndexStart;
-            int intParagraphIndexEnd = textIQ.ParagraphIndexEnd;
+            int intParagraphIndexEnd = boolAnchorTrapPassed && paragraphCurrent != null ? intParagraphIndexStart : textIQ.ParagraphIndexEnd;
             for (int intParagraphIndexCurrent = intParagraphIndexStart; intParagraphIndexCurrent <= intParagraphIndexEnd; intParagraphIndexCurrent++)
             {
                 // An abort returns an empty list, and any paragraphs already inserted stay in the
@@ -493,6 +496,11 @@ namespace Symenex.IQ.Build
                 if (ProcessHelpers.Abort)
                 {
                     return new List<ParagraphIQ>();
+                }
+
+                if (boolAnchorTrapPassed && paragraphCurrent == null && !anchorTrap.ContainsKey(intParagraphIndexCurrent))
+                {
+                    continue;
                 }
 
                 textIQ.SetParagraphIndex(intParagraphIndexCurrent);
@@ -1830,21 +1838,24 @@ namespace Symenex.IQ.Build
                         continue;
                     }
 
-                    if (wordSentencePosition == eWordSentencePosition.Beginning && wordIQ.Sentence.Position.SentenceIndex != 0)
+                    // Beginning, End and Middle take the word's place among its sentence's content
+                    // words, so spaces, punctuation and control words do not count.
+                    List<WordIQ> wordsContent = wordIQ.Sentence.WordsTrimmed.Where(x => x.WordType == eWordType.Content).ToList();
+                    int intWordPlace = wordsContent.IndexOf(wordIQ);
+
+                    if (wordSentencePosition == eWordSentencePosition.Beginning && intWordPlace != 0)
                     {
                         continue;
                     }
 
-                    // This compares a sentence index with a word count, as written. The Beginning,
-                    // End and Middle filters test sentence placement, not word placement.
-                    if (wordSentencePosition == eWordSentencePosition.End && wordIQ.Sentence.Position.SentenceIndex != wordIQ.Sentence.WordsTrimmed.Count - 1)
+                    if (wordSentencePosition == eWordSentencePosition.End && intWordPlace != wordsContent.Count - 1)
                     {
                         continue;
                     }
 
                     if (wordSentencePosition == eWordSentencePosition.Middle &&
-                        (wordIQ.Sentence.Position.SentenceIndex == 0 ||
-                         wordIQ.Sentence.Position.SentenceIndex == wordIQ.Sentence.WordsTrimmed.Count - 1))
+                        (intWordPlace == 0 ||
+                         intWordPlace == wordsContent.Count - 1))
                     {
                         continue;
                     }
@@ -2607,7 +2618,7 @@ namespace Symenex.IQ.Build
 
             if (listCharactersSought.Count == 0)
             {
-                return partialResult;
+                return cacheListListCharactersIQToSearchFrom[stringPath];
             }
 
             StringBuilder stringBuilderSearchPath2 = new StringBuilder();
@@ -3342,6 +3353,11 @@ namespace Symenex.IQ.Build
             // the chain afterwards.
             if (intParagraphIndex <= this.StoriesParagraphs[storyType].Count - 1)
             {
+                // The paragraphs on either side drop their links to each other, as in MoveParagraph.
+                if (intParagraphIndex > 0)
+                {
+                    LinkParagraphs(this.StoriesParagraphs[storyType][intParagraphIndex - 1], this.StoriesParagraphs[storyType][intParagraphIndex]);
+                }
                 this.MoveParagraphIndex(storyType, intParagraphIndex, 1);
             }
 
@@ -3436,6 +3452,13 @@ namespace Symenex.IQ.Build
                     {
                         this.MoveParagraphIndex(storyType, intParagraphIndex, -1);
                     }
+
+                    // The paragraphs on either side drop their links into the deleted one, as in
+                    // MoveParagraph.
+                    if (paragraphsIQ.Count > 0)
+                    {
+                        LinkParagraphs(intParagraphIndex > 0 ? paragraphsIQ[intParagraphIndex - 1] : null, intParagraphIndex < paragraphsIQ.Count ? paragraphsIQ[intParagraphIndex] : null);
+                    }
                 }
             }
         }
@@ -3480,10 +3503,14 @@ namespace Symenex.IQ.Build
             this.DeleteAnchoredData(paragraph);
             this.DeleteText(paragraph);
             List<ParagraphIQ> listParagraphsIQ = this.InsertTextIQ(paragraph, textIQ, listAnchoredParagraphIDs, dictionaryAnchorTrap, dispatcher);
+            // The paragraphs on either side drop their links to the old text, as in MoveParagraph.
+            LinkParagraphs(paragraph.PreviousParagraph, paragraph);
+            LinkParagraphs(paragraph, paragraph.NextParagraph);
 
             // Anchored paragraphs are rebuilt after the host text, because they need the host
             // characters recorded in the anchor trap. One insert from the first anchored paragraph
-            // runs to the end of the text, so it rebuilds every one of them and gives their ids back in order.
+            // inserts only the paragraphs in the trap, so it rebuilds each of them once and gives
+            // their ids back in order.
             if (dictionaryAnchorTrap.Count > 0)
             {
                 textIQ.SetParagraphIndex(dictionaryAnchorTrap.Keys.Min());

@@ -483,6 +483,13 @@ namespace Symenex.IQ.Build
         {
             if (intWordIndex < _listAllWords.Count)
             {
+                // The word at the insert point and the word before it drop their links to each
+                // other, so both find the new word.
+                if (_listAllWords[intWordIndex].PreviousWord != null)
+                {
+                    _listAllWords[intWordIndex].PreviousWord.NextWord = null;
+                }
+                _listAllWords[intWordIndex].PreviousWord = null;
                 wordMove.Invoke(intWordIndex, 1);
             }
             _listAllWords.Insert(intWordIndex, new WordIQ(this, intWordIndex, positionFromTheBeginningOfParagraph));
@@ -508,10 +515,11 @@ namespace Symenex.IQ.Build
             if (_listAllWords.Count - 1 >= intWordIndex)
             {
                 returnValue = _listAllWords[intWordIndex].InsertCharacter(intCharacterIndex, character, stringSymbolCodeHex, font, fontColor, fontHighlight, fontEffect, fontStyle, fontUnderlineStyle, trackChanges,fieldCode);
-                // A word joins WordsTrimmed with its first character, by the rule of AddWord.
+                // A word joins WordsTrimmed with its first character, by the rule of AddWord, after
+                // the last trimmed word before it (the end, when it is appended).
                 if (_listAllWords[intWordIndex].CharactersList.Count == 1 && (_listAllWordsTrimmed.Count > 0 || !CharacterIQ.IsSpace(character)))
                 {
-                    _listAllWordsTrimmed.Add(_listAllWords[intWordIndex]);
+                    _listAllWordsTrimmed.Insert(_listAllWordsTrimmed.FindLastIndex(x => x.Position.WordIndex < intWordIndex) + 1, _listAllWords[intWordIndex]);
                 }
             }
             return returnValue;
@@ -543,6 +551,11 @@ namespace Symenex.IQ.Build
             // shift. This keeps the deleted word from being moved along with the words after it.
             WordIQ word = _listAllWords[intWordIndex];
             _listAllWordsTrimmed.Remove(word);
+            // Its characters leave the paragraph's search indexes with it.
+            foreach (List<CharacterIQ> characters in Paragraph.CharacterDictionary.Values.Concat(Paragraph.CharacterNormalizedDictionary.Values).Concat(Paragraph.CharacterSymbolDictionary.Values))
+            {
+                characters.RemoveAll(x => x.Word == word);
+            }
             if (wordMove != null)
             {
                 wordMove -= new PositionMoveIndex(word.Position.WordIndexMove);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -108,6 +109,17 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(new[] { "shall", " ", "pay" }, list.Select(w => w.Text).ToArray());
             List<WordIQ> pattern = DocumentIQ.ApplyFilters(paras, TextExtendedIQ.FromStringWithNoFormatting("the Seller").CharacterList, eCompareType.Normalized, false);
             Assert.Equal("the Seller", string.Concat(pattern.Select(w => w.Text)));
+            Dictionary<string, List<List<CharacterIQ>>> cache = new Dictionary<string, List<List<CharacterIQ>>>();
+            Func<string, string> cached = s => string.Concat(Assert.Single(DocumentIQ.ApplyFilters(cache, paras, new List<List<CharacterIQ>> { TextExtendedIQ.FromStringWithNoFormatting(s).CharacterList }, eCompareType.Normalized, false)).Select(c => c.Character));
+            Assert.Equal("pay", cached("pay"));
+            Assert.Equal("Seller", cached("Seller"));
+
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Pay now. Go! Then Buyer signs.")), out paras);
+            List<WordIQ> content = paras[0].Sentences.SelectMany(s => s.Words).Where(w => w.WordType == eWordType.Content).ToList();
+            Func<eWordSentencePosition, string> placed = p => string.Join(" ", DocumentIQ.ApplyFilters(content, eWordParagraphPlacement.Irrelevant, eCase.AsIs, p).Select(w => w.Text));
+            Assert.Equal("Pay Go Then", placed(eWordSentencePosition.Beginning));
+            Assert.Equal("now Go signs", placed(eWordSentencePosition.End));
+            Assert.Equal("Buyer", placed(eWordSentencePosition.Middle));
 
             List<GroupWordsIQ> groups = DocumentIQ.GetGroupWords(text, null);
             Assert.Equal(new[] { "Buyer", "buyer" }, groups.Select(g => g.Text).ToArray());
@@ -125,28 +137,42 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(new[] { " ", "Two", " ", "here", "." }, p1.Sentences[1].Words.Select(w => w.Text).ToArray());
             Assert.Equal(p1.Sentences[1].Words.Skip(1), p1.Sentences[1].WordsTrimmed);
 
+            WordIQ one = p1.Sentences[0].Words[0];
+            Assert.Equal(" ", one.NextWord.Text);
             doc.InsertWord(null, StoryType.Main, 1, 0, 1, 0);
+            doc.InsertCharacter(StoryType.Main, 1, 0, 1, 0, 'b', "", "", "", "", eFontEffect.None, eFontStyle.Regular, eFontUnderlineStyle.None, eTrackChanges.None, eFieldCode.None);
             AssertIndexes(p1);
+            Assert.Equal(p1.Sentences[0].Words, p1.Sentences[0].WordsTrimmed);
+            Assert.Equal("b", p1.Sentences[0].Words[2].PreviousWord.Text);
+            Assert.Equal("b", one.NextWord.Text);
             p1.Sentences[0].DeleteWord(1);
             AssertIndexes(p1);
+            Assert.Empty(DocumentIQ.ApplyFilters(paras, "b", eCompareType.Normalized));
             doc.InsertWord(null, StoryType.Main, 1, 0, p1.Sentences[0].Words.Count - 1, 0);
             AssertIndexes(p1);
             doc.InsertSentence(StoryType.Main, 1, 1);
             AssertIndexes(p1);
 
-            doc.InsertParagraph(StoryType.Main, 1);
+            TextIQ fresh = new TextIQ(TestDocs.Package(TestDocs.Paragraphs("New text. And more.")), false, false, NumberingEngine.HashtableNumberingKeyWords, true, StoryType.Main);
+            fresh.SetParagraphIndex(0, StoryType.Main);
+            WordIQ oneStart = p1.FirstSentence.FirstWord;
+            Assert.Same(main[0].LastSentence.LastWord, oneStart.PreviousWord);
+            doc.InsertTextIQ(doc.InsertParagraph(StoryType.Main, 1), fresh, null, null, null);
+            Assert.Same(main[1].LastSentence.LastWord, oneStart.PreviousWord);
             main.ForEach(AssertIndexes);
             doc.DeleteParagraph(StoryType.Main, 1);
+            Assert.Same(main[0].LastSentence.LastWord, oneStart.PreviousWord);
             main.ForEach(AssertIndexes);
             doc.MoveParagraph(StoryType.Main, 0, 2);
             Assert.Equal("Zero.", main[1].Text);
             main.ForEach(AssertIndexes);
 
-            TextIQ fresh = new TextIQ(TestDocs.Package(TestDocs.Paragraphs("New text. And more.")), false, false, NumberingEngine.HashtableNumberingKeyWords, true, StoryType.Main);
-            fresh.SetParagraphIndex(0, StoryType.Main);
+            WordIQ zeroStart = main[1].FirstSentence.FirstWord;
+            Assert.Same(p1.LastSentence.LastWord, zeroStart.PreviousWord);
             Assert.True(p1.TextIQ != fresh);
             doc.ChangeParagraphTextIQ(p1, fresh, null);
             Assert.Equal("New text.", p1.Sentences[0].Text);
+            Assert.Same(p1.LastSentence.LastWord, zeroStart.PreviousWord);
             main.ForEach(AssertIndexes);
         }
 
@@ -164,6 +190,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.False(WordIQ.IsNumberingCandidate("12"));
             Assert.Same(buyer, the.NextWord.NextWord);
             Assert.Same(the, buyer.PreviousWord.PreviousWord);
+            Assert.Equal(eTrackChanges.None, Assert.Single(buyer.GetFlagTrackChanges()));
 
             List<WordIQ> passed = new List<WordIQ>();
             Assert.Equal("shall", DocumentIQ.SlideToWord(buyer, passed, eWordType.Content, 1, true).Text);
@@ -231,6 +258,20 @@ namespace Symenex.IQ.Build.Tests
             Assert.Same(doc.StoriesParagraphs[StoryType.Footnote][0], doc.DictionaryParagraphId["6"]);
             Assert.EndsWith("Second.", doc.DictionaryParagraphId["7"].Text);
             Assert.Equal(1, doc.DictionaryParagraphId["7"].Position.AnchorPosition.ParagraphIndex);
+
+            // Note 1 in P1, note 2 in P3, the last paragraph: a change keeps each note once, with its id and anchor.
+            string apart = TestDocs.Package(TestDocs.Paragraphs("Zero.", "Pay.", "Two.", "Sign.")).Replace("</pkg:package>", twoNotes.Substring(twoNotes.IndexOf("<pkg:part pkg:name=\"/word/footnotes.xml\"")))
+                .Replace("Pay.</w:t></w:r>", "Pay.</w:t></w:r><w:r><w:footnoteReference w:id=\"1\"/></w:r>").Replace("Sign.</w:t></w:r>", "Sign.</w:t></w:r><w:r><w:footnoteReference w:id=\"2\"/></w:r>");
+            Func<DocumentIQ, string> notes = d => string.Join(", ", d.StoriesParagraphs[StoryType.Footnote].OrderBy(p => p.Position.Id).Select(p => p.Position.Id + "@" + p.Position.AnchorPosition?.ParagraphIndex + p.Text));
+            foreach (int changed in new[] { 1, 3 })
+            {
+                doc = TestDocs.Model(apart, out paras);
+                string before = notes(doc);
+                fresh = new TextIQ(apart.Replace("Pay.", "Paid.").Replace("Sign.", "Signed."), false, false, NumberingEngine.HashtableNumberingKeyWords);
+                fresh.SetParagraphIndex(changed, StoryType.Main);
+                doc.ChangeParagraphTextIQ(doc.StoriesParagraphs[StoryType.Main][changed], fresh, null);
+                Assert.Equal(before, notes(doc));
+            }
         }
 
         static void AssertIndexes(ParagraphIQ p)
