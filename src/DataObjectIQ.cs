@@ -552,8 +552,8 @@ namespace Symenex.IQ.Build
         {
             // The out-of-the-box settings are read from the master file, and rows from it are
             // added to the user file. Rows already in the user file are never overwritten.
-            String outOfTheBoxDataFilePath = Path.Combine(TermDefinitionStorage.MASTER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.MASTER_DATA_STORAGE_FILE.Name);
-            String applicationDataFilePath = Path.Combine(TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name);
+            String outOfTheBoxDataFilePath = TermDefinitionStorage.MASTER_DATA_STORAGE_FILE.FullName;
+            String applicationDataFilePath = TermDefinitionStorage.USER_DATA_STORAGE_FILE.FullName;
 
             if( !File.Exists( applicationDataFilePath ) ) { return; }
 
@@ -613,7 +613,7 @@ namespace Symenex.IQ.Build
         /// </summary>
         private void PopulateWithExistingData()
         {
-            String applicationDataFilePath = Path.Combine(TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name);
+            String applicationDataFilePath = TermDefinitionStorage.USER_DATA_STORAGE_FILE.FullName;
 
             if( !File.Exists( applicationDataFilePath ) ) { return; }
 

@@ -1,4 +1,3 @@
-using System.IO;
 using Symenex.IQ.Build.IncompleteItems.Settings.Interfaces;
 
 namespace Symenex.IQ.Build.IncompleteItems.Settings
@@ -18,14 +17,13 @@ namespace Symenex.IQ.Build.IncompleteItems.Settings
         }
 
         /// <summary>
-        /// With no arguments, the default user data storage file is used, as directory joined with
-        /// file name.
+        /// With no arguments, the default user data storage file is used, by its full name.
         /// </summary>
-        public AdapterFactory() : this(Path.Combine(TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name)) { }
+        public AdapterFactory() : this(TermDefinitionStorage.USER_DATA_STORAGE_FILE.FullName) { }
         /// <summary>
         /// A data set passed in here is used as it is and never re-read from the file.
         /// </summary>
-        public AdapterFactory(TermDefinitionStorage ds) : this(Path.Combine(TermDefinitionStorage.USER_DATA_STORAGE_FILE.DirectoryName, TermDefinitionStorage.USER_DATA_STORAGE_FILE.Name))
+        public AdapterFactory(TermDefinitionStorage ds) : this(TermDefinitionStorage.USER_DATA_STORAGE_FILE.FullName)
         {
             _dataset = ds;
         }
