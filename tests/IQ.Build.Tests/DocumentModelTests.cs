@@ -147,6 +147,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("b", one.NextWord.Text);
             p1.Sentences[0].DeleteWord(1);
             AssertIndexes(p1);
+            Assert.Same(p1.Sentences[0].Words[1], one.NextWord);
             Assert.Empty(DocumentIQ.ApplyFilters(paras, "b", eCompareType.Normalized));
             doc.InsertWord(null, StoryType.Main, 1, 0, p1.Sentences[0].Words.Count - 1, 0);
             AssertIndexes(p1);
