@@ -556,15 +556,6 @@ namespace Symenex.IQ.Build
             {
                 characters.RemoveAll(x => x.Word == word);
             }
-            // The words on either side drop their links to it, so both find their new neighbour.
-            if (intWordIndex > 0)
-            {
-                _listAllWords[intWordIndex - 1].NextWord = null;
-            }
-            if (intWordIndex < _listAllWords.Count - 1)
-            {
-                _listAllWords[intWordIndex + 1].PreviousWord = null;
-            }
             if (wordMove != null)
             {
                 wordMove -= new PositionMoveIndex(word.Position.WordIndexMove);

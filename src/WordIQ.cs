@@ -1295,6 +1295,15 @@ namespace Symenex.IQ.Build {
         {
             RunReleaseFromResultsTerm();
             RunReleaseFromResultsGui();
+            // The words on either side drop their links to it, so both find their new neighbour.
+            if (_previousWord != null)
+            {
+                _previousWord.NextWord = null;
+            }
+            if (_nextWord != null)
+            {
+                _nextWord.PreviousWord = null;
+            }
 
             for (int index = 0; index < _characters.Count; index++)
             {

@@ -55,7 +55,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(3, requests.Count);
             Assert.Equal(p[0].Position.Id, requests[2].Single());
             string goodsId = p[2].Position.Id;
-            d.AddDefinitionLock(new GroupWordsIQ(Span(p[2], "Goods", "Goods"), eGroupWordsIQType.TermDefinition, null), ref dup);
+            d.AddDefinitionLock(new GroupWordsIQ(Span(p[2], "Goods", "means"), eGroupWordsIQType.TermDefinition, null), ref dup);
             doc.DeleteParagraph(StoryType.Main, 2);
             Assert.Equal(goodsId, requests.Last().Single());
         }
