@@ -81,9 +81,9 @@ namespace Symenex.IQ.Build
                         if (i != index) index--;
                     }
 
-                    // This then removes the group's words that follow index, which shift down into
+                    // This then removes the group's words from index on, which shift down into
                     // position i after each RemoveAt.
-                    for (int i = index + 1; i < listWords.Count; i++)
+                    for (int i = index; i < listWords.Count; i++)
                     {
                         if (!groupWordsIQ.Contains(listWords[i])) break;
                         listWords.RemoveAt(i);
