@@ -27,20 +27,26 @@ namespace Symenex.IQ.Build
         /// </summary>
         public static void SetData( string stringId, object data )
         {
-            if ( _data.ContainsKey( stringId ) )
+            lock ( _data )
             {
-                resetObject( _data[ stringId ] );
+                if ( _data.ContainsKey( stringId ) )
+                {
+                    resetObject( _data[ stringId ] );
+                }
+                _data[ stringId ] = data;
             }
-            _data[ stringId ] = data;
         }
         public static object GetData( string stringId )
         {
             object objectReturnable = null;
             Delay_WaitForDataToLoadIfNecessary();
 
-            if ( _data.ContainsKey( stringId ) )
+            lock ( _data )
             {
-                objectReturnable = _data[ stringId ];
+                if ( _data.ContainsKey( stringId ) )
+                {
+                    objectReturnable = _data[ stringId ];
+                }
             }
 
             return objectReturnable;
@@ -53,11 +59,14 @@ namespace Symenex.IQ.Build
         {
             Delay_WaitForDataToLoadIfNecessary();
 
-            if ( !_data.ContainsKey( stringId ) )
+            lock ( _data )
             {
-                _data.Add( stringId, new Hashtable() );
+                if ( !_data.ContainsKey( stringId ) )
+                {
+                    _data.Add( stringId, new Hashtable() );
+                }
+                return _data[ stringId ] as Hashtable;
             }
-            return _data[ stringId ] as Hashtable;
         }
         /// <summary>
         /// An exact type match is required, so derived types return null just like missing ids.
@@ -66,11 +75,14 @@ namespace Symenex.IQ.Build
         {
             Delay_WaitForDataToLoadIfNecessary();
 
-            if ( _data.ContainsKey( stringId ) )
+            lock ( _data )
             {
-                if ( _data[ stringId ].GetType().Equals( typeof( DictionaryBase ) ) )
+                if ( _data.ContainsKey( stringId ) )
                 {
-                    return _data[ stringId ] as DictionaryBase;
+                    if ( _data[ stringId ].GetType().Equals( typeof( DictionaryBase ) ) )
+                    {
+                        return _data[ stringId ] as DictionaryBase;
+                    }
                 }
             }
             return null;
@@ -83,11 +95,14 @@ namespace Symenex.IQ.Build
         {
             Delay_WaitForDataToLoadIfNecessary();
 
-            if ( _data.ContainsKey( stringId ) )
+            lock ( _data )
             {
-                if ( _data[ stringId ].GetType().Equals( typeof( Dictionary<string, string> ) ) )
+                if ( _data.ContainsKey( stringId ) )
                 {
-                    return _data[ stringId ] as Dictionary<string, string>;
+                    if ( _data[ stringId ].GetType().Equals( typeof( Dictionary<string, string> ) ) )
+                    {
+                        return _data[ stringId ] as Dictionary<string, string>;
+                    }
                 }
             }
             return null;
@@ -103,11 +118,18 @@ namespace Symenex.IQ.Build
             // Lets add a maximum time of 30 seconds to wait for the thread to finish up.
             DateTime start = DateTime.Now;
 
-            while ( ( !_data.ContainsKey( DataObjectIQ.PD_SYMENEX_DATA_LOADED ) && ( (TimeSpan)( DateTime.Now - start ) ).Seconds < 30 ) )
+            while ( ( !IsStaticDataLoaded() && ( (TimeSpan)( DateTime.Now - start ) ).Seconds < 30 ) )
             {
                 System.Threading.Thread.Sleep( 50 );
             }
             return;
+        }
+        private static bool IsStaticDataLoaded()
+        {
+            lock ( _data )
+            {
+                return _data.ContainsKey( DataObjectIQ.PD_SYMENEX_DATA_LOADED );
+            }
         }
         /// <summary>
         /// Keys and values are swapped. When values repeat, the key seen last becomes the new
@@ -376,10 +398,6 @@ namespace Symenex.IQ.Build
         /// </summary>
         static DataObjectIQ()
         {
-            // Let's load the static data on a worker thread.
-            System.Threading.Thread threadStaticData = new System.Threading.Thread( new System.Threading.ThreadStart( GetStaticData ) );
-            threadStaticData.Start();
-
             Dictionary<string, string> pairedPunctuation = new Dictionary<string, string>();
             Dictionary<string, string> pairedPunctuationLegend = new Dictionary<string, string>();
             // The paired punctuation is set synchronously and is available before the worker
@@ -387,6 +405,10 @@ namespace Symenex.IQ.Build
             GetPairedPunctuation( pairedPunctuation, pairedPunctuationLegend );
             SetData( PD_SYMENEX_PAIRED_PUNCTUATIONS, pairedPunctuation );
             SetData( PD_SYMENEX_PAIRED_PUNCTUATIONS_LEGEND, pairedPunctuationLegend );
+
+            // Let's load the static data on a worker thread.
+            System.Threading.Thread threadStaticData = new System.Threading.Thread( new System.Threading.ThreadStart( GetStaticData ) );
+            threadStaticData.Start();
         }
 
         readonly string _userSettingsFilePath = "";
@@ -1998,13 +2020,15 @@ namespace Symenex.IQ.Build
             SetData( PD_SYMENEX_REGEXES, regexes );
             SetData( PD_SYMENEX_REGEXES_MAP, regexesMap );
 
-            List<string> listTermsDelimiters = GetTermsDelimiters();
+            List<string> listTermsDelimiters = new List<string>();
+            try { listTermsDelimiters = GetTermsDelimiters(); } catch ( KeyNotFoundException ) { }
             SetData( TERMS_DELIMITER_LIST, listTermsDelimiters );
 
-            Hashtable hashPossesiveLastnames = GetPossessiveLastnames();
+            Hashtable hashPossesiveLastnames = new Hashtable();
+            try { hashPossesiveLastnames = GetPossessiveLastnames(); } catch ( KeyNotFoundException ) { }
             SetData( POSSESSIVE_LASTNAMES, hashPossesiveLastnames );
 
-            ExtendSideFilterDataWithPossessiveForms();
+            try { ExtendSideFilterDataWithPossessiveForms(); } catch ( KeyNotFoundException ) { }
 
             // Let's dereference the data that is no longer needed.
             sideFilters = null;
@@ -2348,12 +2372,12 @@ namespace Symenex.IQ.Build
                                             newHashPossesive.Add( alternativeForm2, entry.Value );
                                         }
                                         string alternativeForm3 = BaseFormChange.CreatePossesiveWhenEndsWithS( DocumentIQ.QUOTE, entry.Key.ToString() );
-                                        if ( !string.IsNullOrEmpty( alternativeForm3 ) && !newHashPossesive.ContainsKey( alternativeForm3 ) )
+                                        if ( !string.IsNullOrEmpty( alternativeForm3 ) && !newHashPossesive.ContainsKey( alternativeForm3 ) && !hash.ContainsKey( alternativeForm3 ) )
                                         {
                                             newHashPossesive.Add( alternativeForm3, entry.Value );
                                         }
                                         string alternativeForm4 = BaseFormChange.CreatePossesiveWhenEndsWithS( DocumentIQ.QUOTE_H, entry.Key.ToString() );
-                                        if ( !string.IsNullOrEmpty( alternativeForm4 ) && !newHashPossesive.ContainsKey( alternativeForm4 ) )
+                                        if ( !string.IsNullOrEmpty( alternativeForm4 ) && !newHashPossesive.ContainsKey( alternativeForm4 ) && !hash.ContainsKey( alternativeForm4 ) )
                                         {
                                             newHashPossesive.Add( alternativeForm4, entry.Value );
                                         }
