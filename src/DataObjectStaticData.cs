@@ -45,6 +45,7 @@ namespace Symenex.IQ.Build
                     // A failed write leaves no partial file behind; the exception is still
                     // rethrown to the caller.
                     Console.WriteLine("Failed to serialize. Reason: " + e.Message);
+                    stream.Dispose();
                     TermDefinitionStorage.DATA_OBJECT_SERIALIZED.Delete();
                     throw;
                 }
@@ -71,6 +72,7 @@ namespace Symenex.IQ.Build
                         Console.WriteLine("Failed to deserialize. Reason: " + e.Message);
                         // A cache that cannot be read is deleted so the next load starts from
                         // nothing; the exception is still rethrown.
+                        stream.Dispose();
                         TermDefinitionStorage.DATA_OBJECT_SERIALIZED.Delete();
                         throw;
                     }
