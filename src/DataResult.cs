@@ -113,7 +113,8 @@ namespace Symenex.IQ.Build
         /// <summary>
         /// Built lazily from the stored results on first read. Until then, add, insert and remove
         /// calls still go through this getter, so the first call snapshots the dictionary before
-        /// applying its change.
+        /// applying its change. AddGroupWordsIQ takes that snapshot before it stores a new group,
+        /// so the group is listed once.
         /// </summary>
         public ObservableCollection<GroupWordsIQ> ResultsWatch
         {
@@ -221,6 +222,11 @@ namespace Symenex.IQ.Build
                     {
                         item.Key.DataResult = this;
                     }
+                }
+
+                if (Gui && _resultsWatch == null)
+                {
+                    _resultsWatch = new ObservableCollection<GroupWordsIQ>(this.Results.Values);
                 }
 
                 this._dictionaryResults.Add(groupWordsIQ, groupWordsIQ);
