@@ -82,8 +82,8 @@ namespace Symenex.IQ.Build
 
         private static bool IsItAndOr(string text)
         {
-            // Unanchored, so any text containing "and" or "or", such as "order", also matches.
-            Regex rulesWithComma = new Regex("and|or");
+            // Anchored, so only the whole word "and" or "or" matches, not text such as "order".
+            Regex rulesWithComma = new Regex("^(and|or)$");
             return rulesWithComma.IsMatch(text.ToLower());
         }
     }
