@@ -208,8 +208,8 @@ namespace Symenex.IQ.Build.Numbering
         /// <summary>
         /// Like KeyBasedOnPatternFullPath, except that a parent is skipped when the text built so
         /// far already starts with that parent's key. For example, a child whose own key is "2-1"
-        /// under a parent "2" stays "2-1" rather than becoming "2-2-1". The test is a plain string
-        /// prefix.
+        /// under a parent "2" stays "2-1" rather than becoming "2-2-1". The test is a string prefix
+        /// that must end at a '-' boundary or match whole.
         /// </summary>
         public string KeyBasedOnPatternFullPathNoParentDuplication 
         {
@@ -220,7 +220,7 @@ namespace Symenex.IQ.Build.Numbering
                 NumberingElement currentNumberingElement = this as NumberingElement;
                 while (currentNumberingElement != null)
                 {
-                    if (currentNumberingElement.PatternArray != null && sb.ToString().StartsWith(currentNumberingElement.KeyBasedOnPattern) == false)
+                    if (currentNumberingElement.PatternArray != null && (sb.ToString() == currentNumberingElement.KeyBasedOnPattern || sb.ToString().StartsWith(currentNumberingElement.KeyBasedOnPattern + "-")) == false)
                     {
                         if (sb.Length > 0)
                         {
@@ -858,9 +858,9 @@ namespace Symenex.IQ.Build.Numbering
                         patternType &= ~eNumberingPatternType.Roman;
                     }
                     else if ((stringPattern.ToLower() == "vi" && stringPatternPrevious.ToLower() == "v" && (patternPreviousType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha) ||
-                        (stringPattern.ToLower() == "xi" && stringPatternPrevious == "x" && (patternPreviousType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha) ||
-                        (stringPattern.ToLower() == "iii" && stringPatternPrevious == "ii" && (patternPreviousType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha) ||
-                        (stringPattern.ToLower() == "ii" && stringPatternPrevious == "i" && (patternPreviousType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha))
+                        (stringPattern.ToLower() == "xi" && stringPatternPrevious.ToLower() == "x" && (patternPreviousType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha) ||
+                        (stringPattern.ToLower() == "iii" && stringPatternPrevious.ToLower() == "ii" && (patternPreviousType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha) ||
+                        (stringPattern.ToLower() == "ii" && stringPatternPrevious.ToLower() == "i" && (patternPreviousType & eNumberingPatternType.Alpha) == eNumberingPatternType.Alpha))
                     {
                         patternPreviousType = patternPreviousType | eNumberingPatternType.Roman;
                         patternPreviousType = patternPreviousType & ~eNumberingPatternType.Alpha;
