@@ -576,7 +576,7 @@ namespace Symenex.IQ.Build.Numbering
                                            && NumberingElementContainsAlpha(precedingTypedNumOrNum)) &&
                                         (FirstPatternTypeIsAlpha(currentNumberingElement) && FirstPatternTypeIsAlpha(precedingTypedNumOrNum)))
                                 {
-                                    InsertInconsistentElementIfItDoesNotFollowNumericSibling(precedingTypedNumOrNum, currentNumberingElement, inconsistentNumberingElements);
+                                    InsertInconsistentElementIfItDoesNotFollowSibling(precedingTypedNumOrNum, currentNumberingElement, inconsistentNumberingElements);
                                 }
                                 else
                                 {
