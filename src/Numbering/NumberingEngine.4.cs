@@ -284,7 +284,7 @@ namespace Symenex.IQ.Build.Numbering
                     if (boolForceRestart)
                     {
                         // as soon as 'i' restart is found, since 'i' follows 'h'
-                        if (stringPattern.Length == 1 && Char.ToLower(stringPattern[0]) == 'i' && (stringPattern.Length - stringPattern.Length) == 1 ||
+                        if (stringPattern.Length == 1 && Char.ToLower(stringPattern[0]) == 'i' && (stringPatternPrevious.Length - stringPattern.Length) == 1 ||
                             stringPattern[0] == 'i' && stringPatternPrevious[0] == 'i')
                         {
                             retVal = false;
