@@ -226,10 +226,10 @@ namespace Symenex.IQ.Build.Numbering
                         }
                         else
                         {
-                            // The Hashtable is keyed by normalized text elsewhere in this method,
-                            // but here the WordIQ object itself is looked up. Whatever it matches,
+                            // The Hashtable is keyed by normalized text, as elsewhere in this method,
+                            // so the word's normalized text is looked up. Whatever it matches,
                             // the other three tests must also fail before the run is cleared.
-                            if (hashtableNumberingKeyWords.ContainsKey(word) == false
+                            if (hashtableNumberingKeyWords.ContainsKey(word.TextNormalized) == false
                                 && word.AllCharactersIdentical == false
                                 && word.NumberingCandidate == false
                                 && word.Numeric == false)
