@@ -263,9 +263,9 @@ namespace Symenex.IQ.Build.Numbering
                     // recorded.
                     if (paragraphIQ.NumberingPattern)
                     {
-                        // found is not reset here. If the first pass set it, the second pass's
-                        // outer loop still stops after the first sentence because of the check at
-                        // the end of each sentence.
+                        // found is reset here so that the second pass's outer loop walks every
+                        // sentence until its own run ends.
+                        found = false;
                         foundFirstWordStartIndex = false;
                         List<WordIQ> wordsInPattern = new List<WordIQ>();
                         for (int k = 0; k < paragraphIQ.Sentences.Count; k++)
