@@ -225,9 +225,14 @@ namespace Symenex.IQ.Build.Numbering
 
                     RemoveElementsThatAreSymbols(_allNumberingElements);
 
-                    // This works on a copied key list. Removals inside it change that list, not
-                    // _allNumberingElements, so removed elements stay in the returned dictionary.
-                    RemoveAndUpdateLevelAndParent(_allNumberingElements.Keys.ToList());
+                    // This works on a copied key list. Elements removed from that list are then
+                    // removed from _allNumberingElements as well.
+                    List<NumberingElement> remainingElements = _allNumberingElements.Keys.ToList();
+                    RemoveAndUpdateLevelAndParent(remainingElements);
+                    foreach (NumberingElement element in _allNumberingElements.Keys.ToList().Except(remainingElements))
+                    {
+                        _allNumberingElements.Remove(element);
+                    }
                 }
                 return _allNumberingElements;
             }
