@@ -366,7 +366,7 @@ namespace Symenex.IQ.Build.Numbering
 						if (stringRequestedLevel != textDrivenRequestedLevel)
 						{
 							// If the requested levels collection has the text driven level...
-							if (levelsRequested.ContainsKey(textDrivenRequestedLevel))
+							if (levelsRequested.ContainsKey(textDrivenRequestedLevel) && listTypesAndLevels[Convert.ToInt32(textDrivenRequestedLevel)] != null)
 							{
 								// If the list types for the two are the same.
                                 if ((listTypesAndLevels[Convert.ToInt32(textDrivenRequestedLevel)].Item1 == numberingType) || (((listTypesAndLevels[Convert.ToInt32(textDrivenRequestedLevel)].Item1 & eNumberingPatternType.Roman) != eNumberingPatternType.Roman)))
@@ -814,7 +814,7 @@ namespace Symenex.IQ.Build.Numbering
 					}
 				}
 
-				wordIQForward = SlideToWordIQ(wordIQForward, boolForward, scope);
+				wordIQForward = scope == eScope.Word ? null : SlideToWordIQ(wordIQForward, boolForward, scope);
 			}
 
 			// If the cursor is moving forward...
