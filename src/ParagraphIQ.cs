@@ -811,8 +811,6 @@ namespace Symenex.IQ.Build
         /// </summary>
         public void DeleteSentences()
         {
-            this.RaiseRestarted();
-
             #region Restarted
             if (Restarted != null)
             {
