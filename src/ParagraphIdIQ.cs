@@ -668,7 +668,7 @@ namespace Symenex.IQ.Build
                 {
                     ParagraphIdIQ liveWork = liveList[i];
 
-                    if (liveWork.PositionInParagraph == positionInParagraph)
+                    if (matchOption == eMatchOption.MatchAnyPosition || liveWork.PositionInParagraph == positionInParagraph)
                     {
                         if (FindExactMatchParagraphIdHash(liveWork, hashCode32))
                         {
@@ -683,7 +683,7 @@ namespace Symenex.IQ.Build
                 {
                     ParagraphIdIQ liveWork = liveList[i];
 
-                    if (liveWork.PositionInParagraph == positionInParagraph)
+                    if (matchOption == eMatchOption.MatchAnyPosition || liveWork.PositionInParagraph == positionInParagraph)
                     {
                         if (CompareParagraphIdHash(liveWork, hashCode32))
                         {
