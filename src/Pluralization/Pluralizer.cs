@@ -123,11 +123,11 @@ namespace Symenex.IQ.Build.Pluralization
 
                         if (isWithSpecialSigns)
                         {
-                            // Sign variants are made from the unsigned form at the same index, not
-                            // from the changed form, and only when the change applied.
+                            // Sign variants are made from the changed form at the same index, and
+                            // only when the change applied.
                             foreach (var sign in Signs)
                             {
-                                var withSignForm = new ToSignChange(sign.Key, sign.Value).Change(withoutSignForm, i);
+                                var withSignForm = new ToSignChange(sign.Key, sign.Value).Change(form, i);
                                 var withSignFormText = withSignForm.ToString();
                                 if (!restrictedForms.Contains(withSignFormText))
                                 {

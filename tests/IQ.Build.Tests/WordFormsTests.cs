@@ -114,10 +114,10 @@ namespace Symenex.IQ.Build.Tests
                 Terms.ListPluralTokens.Insert(1, "(R)");
             }
 
-            // a signed term: the form without the sign, the other signs put back, plural not singularized
+            // a signed term: the form without the sign, each changed form with every sign, plural not singularized
             string[] signed = Forms("Roller Band\u2122");
-            Assert.Equal(new[] { "Roller Band\u2122", "Roller Band", "Roller Band\u00AE" }, signed.Take(3));
-            Assert.Contains("Roller Band\u00A9", signed);
+            Assert.Equal(new[] { "Roller Band\u2122", "Roller Band", "Roller Bands\u00AE" }, signed.Take(3));
+            Assert.Contains("Roller Bands\u2122", signed);
             Assert.Contains("Roller Bands", signed);
             Assert.Contains("Roller Band's", signed);
             Assert.DoesNotContain("Band", Forms("Bands\u00AE"));
