@@ -21,7 +21,7 @@ namespace Symenex.IQ.Build.Pluralization
         /// as neither singular nor plural. A null word makes Regex.IsMatch throw
         /// ArgumentNullException.
         /// </summary>
-        private static readonly Regex CorrectWordRegex = new Regex("^([a-z]+){2,}$", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture);
+        private static readonly Regex CorrectWordRegex = new Regex("^[a-z]{2,}$", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture);
         /// <summary>
         /// Case-sensitive on the first letter only: it needs an upper-case ASCII initial, anything
         /// in between, then "ese" in any case, so at least four characters. "Chinese" matches but
