@@ -33,7 +33,7 @@ namespace Symenex.IQ.Build
                 if (_preProcessors == null)
                 {
                     // Load all of the types of type IPreProcessor found in assemblies in our app folder
-                    _preProcessors = new Dictionary<string, IPreProcessor>();
+                    var preProcessors = new Dictionary<string, IPreProcessor>();
 
                     var assemblies = new ReflectionHelper().LoadAssemblies().ToList();
                     for (int i = 0; i < assemblies.Count(); i++)
@@ -43,23 +43,24 @@ namespace Symenex.IQ.Build
                         var listTypes = assembly.GetTypes();
                         for (int ii = 0; ii < listTypes.Length; ii++)
                         {
-                            // Abstract types are not excluded, so such a type would make
-                            // CreateInstance throw; every match needs a public parameterless
-                            // constructor.
-                            if (typeof(IPreProcessor).IsAssignableFrom(listTypes[ii]) && !listTypes[ii].IsInterface)
+                            // Abstract types are skipped; every other match needs a public
+                            // parameterless constructor.
+                            if (typeof(IPreProcessor).IsAssignableFrom(listTypes[ii]) && !listTypes[ii].IsInterface && !listTypes[ii].IsAbstract)
                             {
                                 IPreProcessor preProcessor = (IPreProcessor)Activator.CreateInstance(listTypes[ii]);
 
                                 string id = preProcessor.Id;
                                 // The first type found for an Id is kept; later duplicates are
                                 // dropped.
-                                if(!_preProcessors.ContainsKey(id))
+                                if(!preProcessors.ContainsKey(id))
                                 {
-                                    _preProcessors.Add(id, preProcessor);
+                                    preProcessors.Add(id, preProcessor);
                                 }
                             }
                         }
                     }
+
+                    _preProcessors = preProcessors;
                 }
 
                 return _preProcessors;
