@@ -184,7 +184,7 @@ namespace Symenex.IQ.Build
                     List<GroupWordsIQ> linkedList = new List<GroupWordsIQ>();
                     // Terms that are themselves linked definitions are not linked as their own
                     // main entry.
-                    if (!listGroupWordsIQs[i].ParentDescription.Linked)
+                    if (listGroupWordsIQs[i].ParentDescription == null || !listGroupWordsIQs[i].ParentDescription.Linked)
                     {
                         linkedList.Add(listGroupWordsIQs[i]);
                     }
