@@ -169,6 +169,10 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("2.", a2.Parent.T);
             Assert.True(a.IlvlGUI > a.Parent.IlvlGUI);
             Assert.Equal(new[] { "(d)", "2.3" }, e.GetNumberingElementsWithNumberingProblems(false).Select(k => k.T).OrderBy(x => x));
+            // a dash bullet has only unknown pattern types, so it leaves the model
+            string dash = "<w:abstractNum w:abstractNumId=\"4\">" + Lvl(0, "bullet", "\u2013") + "</w:abstractNum><w:num w:numId=\"4\"><w:abstractNumId w:val=\"4\"/></w:num>";
+            e = TestDocs.Model(TestDocs.Package(Item(1, 0, "One") + Item(4, 0, "dash item") + Item(1, 0, "Two"), Numbering + dash), out paras).NumberingEngine;
+            Assert.Equal(new[] { "1.", "2." }, e.AllNumberingElements.Keys.Select(k => k.T));
         }
 
         [Fact]
@@ -248,6 +252,11 @@ namespace Symenex.IQ.Build.Tests
             Assert.Contains("section 5 of the Companies Act 2006", refs.Keys.Select(r => r.Text));
             Assert.DoesNotContain("section 5", refs.Keys.Select(r => r.Text));
             Assert.Contains("clause 9.4", refs.Keys.Select(r => r.Text));
+            // only a whole "and" or "or" joins rule numbers, not "for"
+            TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Rule 5 and 6 for costs.")), out paras);
+            words = Words(paras[0]);
+            Assert.True(LegislationRulePattern.IsFollowingAfterRule(words.First(w => w.Text == "6")));
+            Assert.False(LegislationRulePattern.IsFollowingAfterRule(words.First(w => w.Text == "costs")));
         }
     }
 }
