@@ -48,6 +48,7 @@ namespace Symenex.IQ.Build.Numbering
         private string _stringPStyle = string.Empty;
 
         private string _stringPattern = string.Empty;
+        private string _stringPatternNumberingElement = string.Empty;
 
         private NumberingElement _parent = null;
 
@@ -361,9 +362,7 @@ namespace Symenex.IQ.Build.Numbering
         /// <summary>
         /// This is a shape of the label: uppercase letters become "A", lowercase letters become
         /// "a", digits become "N", and other characters are kept. For example, "12.b)" becomes
-        /// "NN.a)". The result is cached until the next AddPattern clears it. It shares its cache
-        /// with PatternNumberingElement, so whichever of the two runs first decides what both
-        /// return.
+        /// "NN.a)". The result is cached until the next AddPattern clears it.
         /// </summary>
         public string Pattern
         {
@@ -419,7 +418,7 @@ namespace Symenex.IQ.Build.Numbering
         {
             get
             {
-                if (_stringPattern == string.Empty)
+                if (_stringPatternNumberingElement == string.Empty)
                 {
                     StringBuilder sb = new StringBuilder();
 
@@ -500,10 +499,10 @@ namespace Symenex.IQ.Build.Numbering
                         }
                     }
 
-                    _stringPattern = sb.ToString();
+                    _stringPatternNumberingElement = sb.ToString();
                 }
 
-                return _stringPattern;
+                return _stringPatternNumberingElement;
             }
         }
 
@@ -531,6 +530,7 @@ namespace Symenex.IQ.Build.Numbering
         {
             _stringT = stringPattern;
             _stringPattern = string.Empty;
+            _stringPatternNumberingElement = string.Empty;
 
             ParseNumberingPattern(_stringT, _type, numberinElementPrevious, numberingElementNext, hashtableNumberingKeyWords, ref _patternArrayRaw, ref _patternArrayRawTypes, ref _patternArrayRawNoPunctuation, ref _patternArrayRawNoPunctuationTypes, ref _patternArray, ref _patternArrayTypes, _font);
         }

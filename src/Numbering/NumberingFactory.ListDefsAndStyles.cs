@@ -723,9 +723,7 @@ namespace Symenex.IQ.Build.Numbering
             if (fontIQ == null)
             {
                 Style defaultStyle = GetDefaultStyle(this._styles, styleType);
-                // defaultStyle is used without a null check, so this throws when no default style
-                // of this type exists.
-                if (defaultStyle.Font != null)
+                if ((defaultStyle != null) && (defaultStyle.Font != null))
                 {
                     fontIQ = GetFont(defaultStyle.Font);
                 }
@@ -873,9 +871,11 @@ namespace Symenex.IQ.Build.Numbering
             if (string.IsNullOrEmpty(color))
             {
                 Style defaultStyle = GetDefaultStyle(this._styles, styleType);
-                // Highlight falls back to the default style without a null check. The result may
-                // still be null or empty if the default sets no highlight.
-                color = defaultStyle.Highlight;
+                // The result may still be null or empty if the default sets no highlight.
+                if (defaultStyle != null)
+                {
+                    color = defaultStyle.Highlight;
+                }
             }
             return color;
         }
@@ -906,12 +906,12 @@ namespace Symenex.IQ.Build.Numbering
                 }
             }
 
-            // This runs when no style in the chain set IndLeft. It dereferences the default style
-            // without a null check, so a document with no default style of this type throws here.
+            // This runs when no style in the chain set IndLeft. With no default style of this
+            // type, the indent is 0, as for a default style that sets none.
             if (indent == float.MinValue)
             {
                 Style defaultStyle = GetDefaultStyle(this._styles, styleType);
-                Single.TryParse(defaultStyle.IndLeft, out indent);
+                Single.TryParse(defaultStyle != null ? defaultStyle.IndLeft : null, out indent);
             }
 
             // The returned value is the resolved left indent plus the first-line indent minus the
@@ -953,7 +953,7 @@ namespace Symenex.IQ.Build.Numbering
             if (firstLine == 0F)
             {
                 Style defaultStyle = GetDefaultStyle(this._styles, styleType);
-                Single.TryParse(defaultStyle.FirstLine, out firstLine);
+                Single.TryParse(defaultStyle != null ? defaultStyle.FirstLine : null, out firstLine);
             }
 
             return firstLine;
@@ -989,7 +989,7 @@ namespace Symenex.IQ.Build.Numbering
             if (indHanging == 0F)
             {
                 Style defaultStyle = GetDefaultStyle(this._styles, styleType);
-                Single.TryParse(defaultStyle.IndHanging, out indHanging);
+                Single.TryParse(defaultStyle != null ? defaultStyle.IndHanging : null, out indHanging);
             }
 
             return indHanging;
@@ -1022,10 +1022,8 @@ namespace Symenex.IQ.Build.Numbering
 
             if (justification == eJustfication.Unknown)
             {
-                // A default style must exist for this type whenever the chain yields Unknown,
-                // otherwise a null dereference follows.
                 Style defaultStyle = GetDefaultStyle(this._styles, styleType);
-                if (!string.IsNullOrEmpty(defaultStyle.Justification))
+                if ((defaultStyle != null) && (!string.IsNullOrEmpty(defaultStyle.Justification)))
                 {
                     justification = (eJustfication)Enum.Parse(typeof(eJustfication), defaultStyle.Justification, true);
                 }

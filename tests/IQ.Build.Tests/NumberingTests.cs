@@ -80,6 +80,13 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("0", f.GetLevelByStyleId("ListHeading"));
             Assert.Equal("1", f.GetListIdByStyleId("ListHeading"));
             Assert.Equal("0", f.GetAbstractNumIdByNumId("1"));
+
+            // with no default paragraph style, lookups fall back to the document defaults
+            f = new TextIQ(ListDoc.Replace(" w:default=\"1\"", ""), false, false, NumberingEngine.HashtableNumberingKeyWords).NumberingFactory;
+            Assert.Null(f.GetFont("Heading1", NumberingFactory.eStyleType.paragraph).Ascii);
+            Assert.Equal("", f.GetFontHighlight("Heading1", NumberingFactory.eStyleType.paragraph));
+            Assert.Equal(0f, f.GetIndent("Heading1", NumberingFactory.eStyleType.paragraph));
+            Assert.Equal(eJustfication.Unknown, f.GetJustification("Normal", NumberingFactory.eStyleType.paragraph));
         }
 
         [Fact]
@@ -173,6 +180,11 @@ namespace Symenex.IQ.Build.Tests
             string dash = "<w:abstractNum w:abstractNumId=\"4\">" + Lvl(0, "bullet", "\u2013") + "</w:abstractNum><w:num w:numId=\"4\"><w:abstractNumId w:val=\"4\"/></w:num>";
             e = TestDocs.Model(TestDocs.Package(Item(1, 0, "One") + Item(4, 0, "dash item") + Item(1, 0, "Two"), Numbering + dash), out paras).NumberingEngine;
             Assert.Equal(new[] { "1.", "2." }, e.AllNumberingElements.Keys.Select(k => k.T));
+            // the collapsed shape and the plain shape are kept apart, whichever is read first
+            NumberingElement label = new NumberingElement(eNumberingType.NumberingTyped);
+            label.AddPattern("12.b)", NumberingEngine.HashtableNumberingKeyWords);
+            Assert.Equal("N.a)", label.PatternNumberingElement);
+            Assert.Equal("NN.a)", label.Pattern);
         }
 
         [Fact]
