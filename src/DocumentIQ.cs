@@ -732,15 +732,15 @@ namespace Symenex.IQ.Build
 
                         #region Deal with insert footnotes
 
-                        // On a single-paragraph insert outside the footnote story, this inserts a
-                        // FOOTNOTE control character as its own word ahead of the first character,
-                        // unless the paragraph already starts with one. The real first character
-                        // then goes into a fresh word, which keeps word indexes consistent with
-                        // text that carries the marker.
+                        // On a single-paragraph insert into a note story, this inserts a FOOTNOTE
+                        // control character as its own word ahead of the first character, unless
+                        // the paragraph already starts with one. The real first character then
+                        // goes into a fresh word, which keeps word indexes consistent with text
+                        // that carries the marker, as TextIQ starts each note with it.
                         if (paragraphCurrent != null &&
                             intCharIndex == 0 &&
                             intParagraphIndexStart == intParagraphIndexEnd &&
-                            paragraphCurrent.Position.StoryType != StoryType.Footnote &&
+                            paragraphCurrent.Position.StoryType != StoryType.Main &&
                             character != FOOTNOTE)
                         {
                             this.InsertCharacter(
@@ -2587,10 +2587,9 @@ namespace Symenex.IQ.Build
                     StringBuilder stringBuilder = new StringBuilder();
                     stringBuilder.Append(characterIQs[0]);
 
-                    // Dictionary.Add throws when two patterns share a first character in the same
-                    // cache. The cache must be fresh per call or the patterns must start
-                    // differently.
-                    partialResultsCache.Add(stringBuilder.ToString(), nextListOfCharactersIQ);
+                    // Patterns that share a first character share its entry, so a later one
+                    // replaces it with the same characters.
+                    partialResultsCache[stringBuilder.ToString()] = nextListOfCharactersIQ;
                     CharacterIQ[] listCharactersSought = new CharacterIQ[characterIQs.Count - 1];
                     characterIQs.CopyTo(1, listCharactersSought, 0, listCharactersSought.Length);
 
@@ -2640,9 +2639,8 @@ namespace Symenex.IQ.Build
                     CharacterIQ listCharacterIQLast = listslistOfCharactersIQInDict[listslistOfCharactersIQInDict.Count - 1];
                     CharacterIQ listCharacterIQCursor = listCharacterIQLast.NextCharacter;
 
-                    // This reads the cursor's word before its null check, so a match that ends on
-                    // the last character of the text would fail here.
-                    if (listCharacterIQCursor.Word.WordType == eWordType.FieldCode || listCharacterIQCursor.Word.WordType == eWordType.TCCode)
+                    // A match that ends on the last character of the text has no cursor.
+                    if (listCharacterIQCursor != null && (listCharacterIQCursor.Word.WordType == eWordType.FieldCode || listCharacterIQCursor.Word.WordType == eWordType.TCCode))
                     {
                         continue;
                     }

@@ -494,6 +494,7 @@ namespace Symenex.IQ.Build
             }
             _listAllWords.Insert(intWordIndex, new WordIQ(this, intWordIndex, positionFromTheBeginningOfParagraph));
             wordMove += new PositionMoveIndex(_listAllWords[intWordIndex].Position.WordIndexMove);
+            _hashCode = 0;
             return _listAllWords[intWordIndex];
         }
 
@@ -566,6 +567,7 @@ namespace Symenex.IQ.Build
                 wordMove.Invoke(intWordIndex, -1);
             }
             _listAllWords.RemoveAt(intWordIndex);
+            _hashCode = 0;
             // The word is disposed only after it has left every list and the handler chain.
             word.Dispose();
             word = null;
@@ -590,10 +592,7 @@ namespace Symenex.IQ.Build
             {
                 wordMove -= new PositionMoveIndex(word.Position.WordIndexMove);
             }
-            if (intWordIndex < _listAllWords.Count - 1)
-            {
-                wordMove.Invoke(intWordIndex, -1);
-            }
+            // Partial words hold no place in Words, so no word index moves.
             _listAllPartialWords.RemoveAt(intWordIndex);
             word.Dispose();
             word = null;

@@ -1702,6 +1702,12 @@ namespace Symenex.IQ.Build
                                         {
                                             boolBreak = false;
                                             string stringValue = string.Empty;
+                                            // A nested rPr holds the run's previous formatting
+                                            // (w:rPrChange), which is not applied.
+                                            if (intNumLoopCount > 1 && xmlReader.Name != "w:rPr")
+                                            {
+                                                continue;
+                                            }
                                             switch (xmlReader.Name)
                                             {
                                                 case "w:rPr":

@@ -1718,9 +1718,7 @@ namespace Symenex.IQ.Build {
             {
                 string message = GetFormattedMessageWithFilterWordAndGroupWord(rootFunction, level, groupWord, word, filter, callingFunction, functionName, status);
 
-                // The message passes through string.Format a second time; braces in word or group
-                // text would make that call throw.
-                Symenex.Logging.Logger.Write(string.Format(message));
+                Symenex.Logging.Logger.Write(message);
             }
         }
 

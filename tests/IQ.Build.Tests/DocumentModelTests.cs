@@ -34,6 +34,11 @@ namespace Symenex.IQ.Build.Tests
             t.SetParagraphIndex(1);
             t.CharIndex = 5;
             Assert.Equal(eFontStyle.Bold, t.FontStyle);
+            // the previous formatting kept by a tracked change is not the run's own
+            t = new TextIQ(TestDocs.Package("<w:p><w:r><w:rPr><w:i/><w:rPrChange w:id=\"1\" w:author=\"A\"><w:rPr><w:b/></w:rPr></w:rPrChange></w:rPr><w:t>x</w:t></w:r></w:p>"), false, false, NumberingEngine.HashtableNumberingKeyWords);
+            t.SetParagraphIndex(0);
+            t.CharIndex = 0;
+            Assert.Equal(eFontStyle.Italic, t.FontStyle);
         }
     
         [Fact]
@@ -113,6 +118,10 @@ namespace Symenex.IQ.Build.Tests
             Func<string, string> cached = s => string.Concat(Assert.Single(DocumentIQ.ApplyFilters(cache, paras, new List<List<CharacterIQ>> { TextExtendedIQ.FromStringWithNoFormatting(s).CharacterList }, eCompareType.Normalized, false)).Select(c => c.Character));
             Assert.Equal("pay", cached("pay"));
             Assert.Equal("Seller", cached("Seller"));
+            // patterns sharing a first character in one call; a match at the story's end has no next character
+            Func<string[], int> count = s => DocumentIQ.ApplyFilters(new Dictionary<string, List<List<CharacterIQ>>>(), paras, s.Select(x => TextExtendedIQ.FromStringWithNoFormatting(x).CharacterList).ToList(), eCompareType.Normalized, false).Count();
+            Assert.Equal(2, count(new[] { "shall", "seller" }));
+            Assert.Equal(0, count(new[] { "\rx" }));
 
             TestDocs.Model(TestDocs.Package(TestDocs.Paragraphs("Pay now. Go! Then Buyer signs.")), out paras);
             List<WordIQ> content = paras[0].Sentences.SelectMany(s => s.Words).Where(w => w.WordType == eWordType.Content).ToList();
@@ -145,13 +154,19 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal(p1.Sentences[0].Words, p1.Sentences[0].WordsTrimmed);
             Assert.Equal("b", p1.Sentences[0].Words[2].PreviousWord.Text);
             Assert.Equal("b", one.NextWord.Text);
+            int hash = p1.Sentences[0].GetHashCode();
             p1.Sentences[0].DeleteWord(1);
             AssertIndexes(p1);
+            Assert.NotEqual(hash, p1.Sentences[0].GetHashCode());
             Assert.Same(p1.Sentences[0].Words[1], one.NextWord);
             Assert.Empty(DocumentIQ.ApplyFilters(paras, "b", eCompareType.Normalized));
             doc.InsertWord(null, StoryType.Main, 1, 0, p1.Sentences[0].Words.Count - 1, 0);
             AssertIndexes(p1);
             doc.InsertSentence(StoryType.Main, 1, 1);
+            AssertIndexes(p1);
+            // a partial word moves no word
+            p1.Sentences[0].AddPartialWord(0, 0);
+            p1.Sentences[0].DeletePartialWord(0);
             AssertIndexes(p1);
 
             TextIQ fresh = new TextIQ(TestDocs.Package(TestDocs.Paragraphs("New text. And more.")), false, false, NumberingEngine.HashtableNumberingKeyWords, true, StoryType.Main);
@@ -173,6 +188,8 @@ namespace Symenex.IQ.Build.Tests
             Assert.True(p1.TextIQ != fresh);
             doc.ChangeParagraphTextIQ(p1, fresh, null);
             Assert.Equal("New text.", p1.Sentences[0].Text);
+            // a body paragraph takes no note marker
+            Assert.Equal("New", p1.FirstSentence.FirstWord.Text);
             Assert.Same(p1.LastSentence.LastWord, zeroStart.PreviousWord);
             main.ForEach(AssertIndexes);
         }
@@ -201,6 +218,18 @@ namespace Symenex.IQ.Build.Tests
             Assert.StartsWith("The Buyer shall pay. Then it ends.", DocumentIQ.GetTextForProcessing(buyer, eSideFilterRegexProcessingScope.Paragraph));
             Assert.True(DocumentIQ.CheckIfContains(DocumentIQ.GetWordsForProcessing(buyer, eSideFilterRegexProcessingScope.ParagraphAfter), "ends"));
             Assert.False(DocumentIQ.CheckIfContains(DocumentIQ.GetWordsForProcessing(buyer, eSideFilterRegexProcessingScope.ParagraphBefore), "ends"));
+
+            // with logging on, braces in a logged group are written as they are
+            bool logging = DataObjectIQ.LoggingEnabled;
+            DataObjectIQ.LoggingEnabled = true;
+            try
+            {
+                WordIQ.LogStatus("t", 0, new GroupWordsIQ("{Buyer}", "{Buyer}", null), buyer, "f", true, "f", "c");
+            }
+            finally
+            {
+                DataObjectIQ.LoggingEnabled = logging;
+            }
         }
 
         [Fact]
