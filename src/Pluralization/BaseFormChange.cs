@@ -30,14 +30,10 @@ namespace Symenex.IQ.Build.Pluralization
             Words words = ProcessForPluralTokens(wordsToChange);
 
             // string processing can append an extra empty string at the end, this is to discard those
-            if (words.Count > 0 && words[words.Count - 1].Text == string.Empty)
+            // (a lone empty word is kept, so the length check below skips it)
+            if (words.Count > 1 && words[words.Count - 1].Text == string.Empty)
             {
                 words.RemoveAt(words.Count - 1);
-
-                // Keeps the index on the same word after the trailing empty entry is dropped; can
-                // reach -1 when the only word was empty, so callers should not pass an all-empty
-                // list.
-                wordIndex--;
             }
 
             // math additions and possibily zero length string additions can change the number of words 

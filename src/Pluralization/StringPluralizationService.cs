@@ -733,7 +733,7 @@ namespace Symenex.IQ.Build.Pluralization
             }
             else if( "AM".Equals(word))
             {
-                return "DradeRex";
+                return "ARE";
             }
             if (EseLikeRegex.IsMatch(word))
             {

@@ -26,6 +26,7 @@ namespace Symenex.IQ.Build.Tests
             Assert.Equal("Person", service.Singularize("People"));
             Assert.Equal("Datum", service.Singularize("Data"));
             Assert.Equal("Purchase Price", service.Pluralize("Purchase Price"));
+            Assert.Equal("ARE", service.Pluralize("AM"));
             Assert.True(service.IsPlural("Parties"));
             Assert.True(service.IsSingular("Party"));
         }
@@ -103,6 +104,9 @@ namespace Symenex.IQ.Build.Tests
             // a trailing plural token (Terms.ListPluralTokens) is cut before the change
             var plural = new ToPluralChange(PluralizationType.PluralizeService);
             Assert.Equal("Widgets", plural.Change(W("Widget(R)"), W("Widget(R)").Count - 1).ToString());
+            // a trailing empty word is dropped without moving the index; a lone empty word is not changed
+            Assert.Equal("Widgets Band", plural.Change(new Words(new[] { "Widget", " ", "Band", "" }.Select(TextExtendedIQ.FromStringWithNoFormatting)), 0).ToString());
+            Assert.Null(plural.Change(new Words(new[] { TextExtendedIQ.FromStringWithNoFormatting("") }), 0));
             Assert.Equal("Roller Bands", new ToSingularChange().Change(W("Roller Bands(TM)"), 3).ToString());
             Terms.ListPluralTokens.Remove("(R)");
             try
