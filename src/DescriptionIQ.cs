@@ -594,8 +594,8 @@ namespace Symenex.IQ.Build
                 }
                 else if (this.PatternPrefix.Length == 2)
                 {
-                    // This line assumes the suffix has at least two characters.
-                    stringTermDefinitionEnclosingBrackets = this.PatternPrefix[0].ToString() + this.PatternSuffix[1];
+                    // A one-character suffix closes only the quote, so no bracket pair is made.
+                    stringTermDefinitionEnclosingBrackets = this.PatternSuffix.Length > 1 ? this.PatternPrefix[0].ToString() + this.PatternSuffix[1] : string.Empty;
                     stringTermDefinitionEnclosingQuotes = this.PatternPrefix[1].ToString() + this.PatternSuffix[0] ;
                 }
             }

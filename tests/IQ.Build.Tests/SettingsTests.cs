@@ -126,6 +126,10 @@ namespace Symenex.IQ.Build.Tests
             back = terms[2].ToTermDefinitionRow();
             Assert.Equal(new[] { "{}", "" }, new[] { back.EnclosingBrackets, back.EnclosingQuotes });
             Assert.True(back.FullCapitalization);
+            // a two-character prefix with a one-character suffix closes only the quotes
+            terms[1].PatternSuffix = "”";
+            back = terms[1].ToTermDefinitionRow();
+            Assert.Equal(new[] { "", "“”" }, new[] { back.EnclosingBrackets, back.EnclosingQuotes });
         }
 
         /// <summary>
