@@ -173,10 +173,10 @@ namespace Symenex.IQ.Build
       if (FilteringObjects.ContainsKey(stringFilterId))
       {
         // Returns null when this filter already has a cache entry; the result is created only once
-        // per id. The check happens outside the lock, so the lock only guards the Add.
-        if (!dictionaryResultCache.ContainsKey(stringFilterId))
+        // per id. The check happens inside the lock, so two callers cannot both add it.
+        lock (dictionaryResultCache)
         {
-          lock (dictionaryResultCache)
+          if (!dictionaryResultCache.ContainsKey(stringFilterId))
           {
             IFilter filteringObject = FilteringObjects[stringFilterId];
             DataResultDated dataResultDated = new DataResultDated();
